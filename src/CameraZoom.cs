@@ -116,7 +116,7 @@ public class CameraZoom : MonoBehaviour {
 			// loop ends.
 			cam.orthographicSize = Mathf.MoveTowards (cam.orthographicSize, 
 			                                          targetZoom, 
-			                                          Time.deltaTime*animationSpeed*Mathf.Abs(cam.orthographicSize-targetZoom+0.5f));
+			                                          Time.deltaTime*animationSpeed*(Mathf.Abs(cam.orthographicSize-targetZoom)+0.5f));
 			UpdateCameraFollow (cam.orthographicSize);
 			yield return null;
 		}

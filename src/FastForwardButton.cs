@@ -10,7 +10,7 @@ public class FastForwardButton : MonoBehaviour, ToggleButton
 	/// <summary>
 	/// Only tints the image to match the state it is given. It keeps no state of its own.
 	/// </summary>
-	void ToggleButton.SetButtonToggleState(bool isOn)
+	public void SetButtonToggleState(bool isOn)
 	{
 		if(isOn)
 		{

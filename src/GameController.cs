@@ -298,6 +298,8 @@ public class GameController : MonoBehaviour {
         // Prepare variables for the next level, if this one is skipped instead
         timeOfLoadingLastLevel = Time.realtimeSinceStartup;
         numberOfAttempts = 0;
+        lastLevelName = loadedLevel.levelName;
+        lastLevelCompleted = false;
     }
 
     protected void HandleLevelCompleted()

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
-using Utils;
 
 /// <summary>
 /// Turns single touches into picking, dragging, spawning and unspawning pieces or panning the

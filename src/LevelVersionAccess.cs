@@ -6,7 +6,7 @@ public class LevelVersionAccess
     public static bool LevelIsAvailable(int index)
     {
 #if FREE_VERSION
-        return index <= LEVELS_IN_FREE_VERSION;
+        return index < LEVELS_IN_FREE_VERSION;
 #else
         return true;
 #endif

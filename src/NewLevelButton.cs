@@ -58,7 +58,7 @@ public class NewLevelButton : MonoBehaviour
         bool hasShipBodyAchievement = false, hasShipBodyUnlocked = true, hasTrailMaterialAchievement = false, hasTrailMaterialUnlocked = true;
         foreach (Achievement achievement in achievements)
         {
-            if(achievement.AchievementUnlockType == Achievement.UnlockType.ShipBodyMaterial)
+            if(achievement.AchievementUnlockType == Achievement.UnlockType.ShipBody)
             {
                 hasShipBodyAchievement = true;
                 if(!achievement.Unlocked)

@@ -48,10 +48,9 @@ public class PlaceableOverlap : MonoBehaviour
 
 	public void Reset()
 	{
-		// The tint is refreshed before the count is zeroed, so it still reflects the old state
-		// until the next refresh.
-		UpdateErrorTint();
+		// The count is zeroed before the tint is refreshed, so the error mark goes off with it.
 		overlapCount = 0;
+		UpdateErrorTint();
 
 		if (OnOverlapStatusChanged != null)
 			OnOverlapStatusChanged(false);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Utils;
 
 /// <summary>
 /// Shows a preview image for each inactive placeable, stacked in one container per piece type, and
@@ -84,9 +83,9 @@ public class PlaceablesPanel : MonoBehaviour
         //Generate preview
         Image previewClone = Instantiate(previewPrefab) as Image;
         previewClone.transform.SetParent(container, false);
-        // Each new preview is offset by the number of children already in the container, so
-        // stacked previews stay partly visible; the -1 is subtracted after the multiplication.
-        previewClone.rectTransform.anchoredPosition = new Vector2(0, container.childCount * stackOffset - 1);
+        // Each new preview is offset by the number of previews already in the container (the new
+        // one is counted in childCount), so stacked previews stay partly visible.
+        previewClone.rectTransform.anchoredPosition = new Vector2(0, (container.childCount - 1) * stackOffset);
         //Update the image display for the preview
         previewClone.sprite = p.Preview;
         previewClone.color = p.PreviewTint;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Level;
+using static Level;
 
 /**
  * Planet atmosphere that turns off after a specified amount of time.

@@ -32,13 +32,13 @@ public class ProjectileCustomisationApplicator : MonoBehaviour
 	{
 		// Destroy is deferred to the frame's end, so old and new children briefly coexist under
 		// the projectile.
-		if ((bool)currentBody)
+		if ((bool)this.currentBody)
 		{
-			UnityEngine.Object.Destroy(currentBody);
+			UnityEngine.Object.Destroy(this.currentBody);
 		}
-		if ((bool)currentTrail)
+		if ((bool)this.currentTrail)
 		{
-			UnityEngine.Object.Destroy(currentTrail);
+			UnityEngine.Object.Destroy(this.currentTrail);
 		}
 		ProjectileCustomisationManager instance = ProjectileCustomisationManager.Instance;
 		GameObject currentBody = instance.CurrentBody;

@@ -108,7 +108,7 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	/// </summary>
 	public void SetCurrentBody(Achievement a)
 	{
-		if ((bool)a && a.Unlocked && a.AchievementUnlockType == Achievement.UnlockType.ShipMaterial)
+		if ((bool)a && a.Unlocked && a.AchievementUnlockType == Achievement.UnlockType.ShipBody)
 		{
 			currentBodyAchievement = a;
 			SaveCurrentStyle();

@@ -5,6 +5,6 @@ public class RateUsButton : MonoBehaviour
     public void RateUsPressed()
     {
         // Opens the store page through SupportUsPrompt.
-        SupportUsPrompt.OpenValnevanPage();
+        SupportUsPrompt.OpenAttraktPage();
     }
 }

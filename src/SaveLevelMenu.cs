@@ -31,7 +31,7 @@ public class SaveLevelMenu : MonoBehaviour {
 		// Copies the prefab name so the instance does not carry Unity's "(Clone)" suffix.
 		p.name = prefab.name;
 		p.transform.position = position;
-		currentLevel.AddPlaceable (p);
+		currentLevel.AddPlaceable (p, true);
 	}
 
 	/// <summary>
@@ -47,7 +47,7 @@ public class SaveLevelMenu : MonoBehaviour {
 	}
 
 	public void RemovePlaceableFromLevel(Placeable p) {
-		currentLevel.RemovePlaceable (p);
+		currentLevel.RemovePlaceable (p, true);
 	}
 
 	protected Button CreateButton(Placeable p, RectTransform container) {

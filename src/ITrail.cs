@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// A projectile's trail (TrailRendererTrail, ParticleEmitterTrail): the trail prefab's component that
+/// Projectile, Duplicator and ProjectileCustomisationApplicator drive.
+/// </summary>
+public interface ITrail
+{
+    void OnProjectileReset(Projectile p);
+
+    void OnProjectileLaunched(Projectile p);
+
+    void SetTrailHidden(bool isHidden);
+
+    GameObject GetGameObject();
+
+    void OverrideSortingLayer(int newOrder);
+
+    void ClearTrail();
+}
