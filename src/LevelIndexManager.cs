@@ -32,7 +32,7 @@ public class LevelIndexManager {
 	public static bool TryLoadIndexFile(out LevelIndex index) {
 		
 		// On failure index is empty, so Count is 0 instead of throwing on a null array.
-		index = new LevelIndex();
+		index = new LevelIndex(new string[0]);
 
 		string levelNames = UsefulCoroutines.LoadStringFromStreamingAssets(INDEX_RELATIVE_PATH);
 		if (levelNames != null && levelNames.Length > 0) {

@@ -140,7 +140,7 @@ public class NewLevelButton : MonoBehaviour
     /// </summary>
     public void SetLevelBlocked(bool levelBlocked, string lockedText)
     {
-        SetButtonInteractible(!levelBlocked);
+        SetButtonInteractible(!levelBlocked && !fullVersionBanner.activeSelf);
         lockedBanner.text = lockedText;
         lockedBanner.gameObject.SetActive(levelBlocked);
         if (levelBlocked)
