@@ -18,8 +18,8 @@ public static class Host
     private static readonly List<int> fingers = new List<int>();
 
     /// <summary>Fresh engine, data in dataDir, assets and scenes registered, level index rebuilt,
-    /// MainMenuScene loaded.</summary>
-    public static void Start(string dataDir)
+    /// MainMenuScene (or the scene named, as the editor opens one) loaded.</summary>
+    public static void Start(string dataDir, string scene = "MainMenuScene")
     {
         EngineHost.Reset();
         fingers.Clear();
@@ -31,7 +31,9 @@ public static class Host
         EngineHost.RegisterScene("MainMenuScene", MainMenuScene.Build);
         EngineHost.RegisterScene("GameScene", GameScene.Build);
         EngineHost.RegisterScene("EditorScene", EditorScene.Build);
-        EngineHost.LoadScene("MainMenuScene");
+        EngineHost.LoadScene(scene);
+        // The first frame runs before the player can tap anything.
+        EngineHost.RunFrame();
     }
 
     /// <summary>Runs one command line and returns what it printed (the game's logs included).</summary>
@@ -146,11 +148,16 @@ public static class Host
         return found;
     }
 
+    /// <summary>Taps the button named name, or labelled name; "PARENT/NAME" takes one under the object PARENT.</summary>
     private static void Click(string name)
     {
+        int slash = name.LastIndexOf('/');
+        string parent = slash < 0 ? null : name.Substring(0, slash);
+        name = name.Substring(slash + 1);
         List<Button> matches = Active().Select(go => go.GetComponent<Button>())
-            .Where(b => b != null && (b.name == name
-                || b.GetComponentsInChildren<Text>().Any(t => t.gameObject.activeInHierarchy && t.text == name)))
+            .Where(b => b != null && (parent == null || (b.transform.parent != null && b.transform.parent.name == parent)))
+            .Where(b => b.name == name
+                || b.GetComponentsInChildren<Text>().Any(t => t.gameObject.activeInHierarchy && t.text == name))
             .ToList();
         Button button = matches.FirstOrDefault(b => b.interactable) ?? matches.FirstOrDefault();
         if (button == null)

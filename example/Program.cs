@@ -7,15 +7,20 @@ public static class Program
     public static void Main(string[] args)
     {
         string dataDir = "data";
+        string scene = "MainMenuScene";
         for (int i = 0; i + 1 < args.Length; i++)
         {
             if (args[i] == "--data")
             {
                 dataDir = args[i + 1];
             }
+            else if (args[i] == "--scene")
+            {
+                scene = args[i + 1];
+            }
         }
         Host.Echo = true;
-        Host.Start(dataDir);
+        Host.Start(dataDir, scene);
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
         {
