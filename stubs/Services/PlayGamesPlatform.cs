@@ -60,7 +60,7 @@ namespace GooglePlayGames
     {
         private static PlayGamesPlatform instance;
 
-        // Whether the player's sign-in succeeds (tests may turn it off; back on at each reset).
+        // Whether the player's sign-in succeeds (a test may turn it off; the test turns it back on).
         public static bool SignInSucceeds = true;
 
         public static bool DebugLogEnabled;
@@ -75,7 +75,6 @@ namespace GooglePlayGames
             EngineHost.OnReset += () =>
             {
                 instance = null;
-                SignInSucceeds = true;
                 DebugLogEnabled = false;
             };
         }
