@@ -162,6 +162,29 @@ public class GameSceneTests : GameTest
     }
 
     [Fact] // job 15
+    public void AnAcceleratorSpeedsTheShipUp_AndAReflectorBouncesIt()
+    {
+        Open("Group1", 3, Tutorials);
+        Rigidbody2D ship = Live<Rigidbody2D>("Ship").Single();
+        Launch(0.2f);
+        Assert.Equal(3f, ship.velocity.magnitude, 1);
+        Assert.True(WaitFor(() => ship.velocity.magnitude > 3.5f, 3), "the accelerator did not speed the ship up");
+        Assert.True(ship.velocity.y > 0);
+        Assert.True(WaitFor(() => ship.velocity.y < 0, 6), "the reflector did not bounce the ship");
+        Assert.True(WaitFor(Completed, 8), "the ship did not land");
+    }
+
+    [Fact] // job 15
+    public void ObstaclesMoveAndTurn()
+    {
+        Open("Group2", 2, Tutorials.Concat(Group1).ToArray());
+        Vector3[] before = { Where("Patrol"), Where("Shuttle"), Where("Arm") };
+        Wait(1);
+        Vector3[] after = { Where("Patrol"), Where("Shuttle"), Where("Arm") };
+        Assert.All(Enumerable.Range(0, 3), i => Assert.NotEqual(before[i], after[i]));
+    }
+
+    [Fact] // job 15
     public void ATriggerSwitchesTheLaserOff_HidesTheGateAndShowsTheBeacon()
     {
         Open("Group2", 1, Tutorials.Concat(Group1).ToArray());
