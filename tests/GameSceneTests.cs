@@ -185,6 +185,15 @@ public class GameSceneTests : GameTest
     }
 
     [Fact] // job 15
+    public void ALaserDestroysTheShipThatCrossesIt()
+    {
+        Open("Tutorials", 3);
+        Launch(0.1f);
+        Assert.True(WaitFor(() => Active("Debris(Clone)"), 5), "the ship was not destroyed");
+        Assert.Equal(0f, Where("Debris(Clone)").x, 0);
+    }
+
+    [Fact] // job 15
     public void ATriggerSwitchesTheLaserOff_HidesTheGateAndShowsTheBeacon()
     {
         Open("Group2", 1, Tutorials.Concat(Group1).ToArray());
