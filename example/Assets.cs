@@ -5,14 +5,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Group = LevelsManager.LevelGroup;
+using Object = UnityEngine.Object;
 
 public static class Assets
 {
     /// <summary>The kinds PlaceablesPanel stacks, in the panel's order.</summary>
     public static readonly string[] PieceKinds = { "AttractorBig", "AttractorSmall", "Repulsor", "Teleport", "Duplicator" };
 
-    private static readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
-    private static readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
+    private static readonly Dictionary<string, Object> named = new Dictionary<string, Object>();
 
     public static GameObject DefaultBody { get; private set; }
     public static Sprite DefaultBodyPreview { get; private set; }
@@ -34,31 +34,29 @@ public static class Assets
     /// <summary>The sound of that name (one clip per name).</summary>
     public static AudioClip Clip(string name)
     {
-        AudioClip clip;
-        if (!clips.TryGetValue(name, out clip))
-        {
-            clip = new AudioClip { name = name };
-            clips[name] = clip;
-        }
-        return clip;
+        return Named<AudioClip>(name);
     }
 
     /// <summary>The picture of that name (one sprite per name).</summary>
     public static Sprite Sprite(string name)
     {
-        Sprite sprite;
-        if (!sprites.TryGetValue(name, out sprite))
+        return Named<Sprite>(name);
+    }
+
+    private static T Named<T>(string name) where T : Object, new()
+    {
+        Object asset;
+        if (!named.TryGetValue(typeof(T).Name + "/" + name, out asset))
         {
-            sprite = new Sprite { name = name };
-            sprites[name] = sprite;
+            asset = new T { name = name };
+            named[typeof(T).Name + "/" + name] = asset;
         }
-        return sprite;
+        return (T)asset;
     }
 
     public static void Register()
     {
-        clips.Clear();
-        sprites.Clear();
+        named.Clear();
         DefaultBody = Asset(() => Body("DefaultBody", Color.white)).gameObject;
         DefaultBodyPreview = Sprite("DefaultBodyPreview");
         DefaultTrail = Asset(LineTrail).gameObject;
