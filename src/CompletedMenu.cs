@@ -268,6 +268,8 @@ public class CompletedMenu : MonoBehaviour
 		bestScoreAnimator.SetBool("IsShown", false);
 		starStandAnimator.SetBool("show", false);
 		starsUnlocksAnimator.SetBool("PlayStarUnlockAnimation", false);
+		// The counting ends here too, so it cannot start its sound again once that is stopped.
+		StopAllCoroutines();
 
 		if (MusicManager.Instance)
 		{

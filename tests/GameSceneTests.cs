@@ -288,6 +288,8 @@ public class GameSceneTests : GameTest
         Run("click Retry");
         Assert.Equal(-6f, Where("Ship").x, 1);
         Assert.Contains("Hide!", Line(Screen(), "animator CompletedMenu:"));
+        Wait(2);
+        Assert.DoesNotContain("sound Counting", Screen());
         Launch(4);
         Run("click NextLevel", "wait 1");
         Assert.True(Active("Tutorial 2(Clone)"));
