@@ -385,9 +385,9 @@ public class GameSceneTests : GameTest
         Assert.Contains("ACH_GOLDEN_HULLios.ach_golden_hull True True", File.ReadAllLines(DataFile("astate.sav")));
         Assert.False(service.ReportedProgress.ContainsKey("ACH_COMET_TRAIL"));
 
-        // An unlock the service already has (from another device) is taken on the next sync.
-        service.SetRemoteProgress("ACH_COMET_TRAIL", 100);
-        Run("click Resync");
+        // An unlock the service already has (the device's record lost) is taken on the next start's sync.
+        Run("click UnlockLevel2");
+        Restart(() => File.Delete(DataFile("astate.sav")));
         Assert.Contains("ACH_COMET_TRAILios.ach_comet_trail True True", File.ReadAllLines(DataFile("astate.sav")));
     }
 }

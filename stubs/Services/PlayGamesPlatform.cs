@@ -1,7 +1,10 @@
 // Stand-in for the Google Play Games plugin (GooglePlayGames, GooglePlayGames.BasicApi): a local
-// service that signs the player in, keeps and prints reported scores and achievements.
+// service that signs the player in, keeps and prints reported scores and achievements (kept in a
+// file of the data folder, so a later start on the same data has them).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames.BasicApi;
@@ -70,6 +73,10 @@ namespace GooglePlayGames
         private readonly Dictionary<string, double> progress = new Dictionary<string, double>();
         private readonly List<string> progressOrder = new List<string>();
 
+        private const string FileName = "PlayGames.txt";
+
+        private static string FilePath => Path.Combine(Application.persistentDataPath, FileName);
+
         static PlayGamesPlatform()
         {
             EngineHost.OnReset += () =>
@@ -77,6 +84,47 @@ namespace GooglePlayGames
                 instance = null;
                 DebugLogEnabled = false;
             };
+        }
+
+        // What earlier starts on this data reported: one line each, "score" or "achievement", id, value.
+        private PlayGamesPlatform()
+        {
+            if (!File.Exists(FilePath))
+            {
+                return;
+            }
+            foreach (string line in File.ReadAllLines(FilePath))
+            {
+                string[] parts = line.Split('\t');
+                if (parts.Length != 3)
+                {
+                    continue;
+                }
+                if (parts[0] == "score")
+                {
+                    scores[parts[1]] = long.Parse(parts[2], CultureInfo.InvariantCulture);
+                }
+                else
+                {
+                    progressOrder.Add(parts[1]);
+                    progress[parts[1]] = double.Parse(parts[2], CultureInfo.InvariantCulture);
+                }
+            }
+        }
+
+        private void Save()
+        {
+            List<string> lines = new List<string>();
+            foreach (KeyValuePair<string, long> pair in scores)
+            {
+                lines.Add("score\t" + pair.Key + "\t" + pair.Value.ToString(CultureInfo.InvariantCulture));
+            }
+            foreach (string id in progressOrder)
+            {
+                lines.Add("achievement\t" + id + "\t" + progress[id].ToString("R", CultureInfo.InvariantCulture));
+            }
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllLines(FilePath, lines);
         }
 
         public static PlayGamesPlatform Instance
@@ -124,6 +172,7 @@ namespace GooglePlayGames
                 if (!scores.TryGetValue(board, out best) || score > best)
                 {
                     scores[board] = score;
+                    Save();
                 }
                 Console.WriteLine("[Play Games] score " + score + " reported to leaderboard " + board);
             }
@@ -137,23 +186,18 @@ namespace GooglePlayGames
             }
         }
 
-        // What the service holds from an earlier session, for tests: kept without signing in or printing.
-        public void SetRemoteProgress(string achievementID, double percentCompleted)
-        {
-            double old;
-            if (!progress.TryGetValue(achievementID, out old))
-            {
-                progressOrder.Add(achievementID);
-            }
-            progress[achievementID] = Math.Max(old, percentCompleted);
-        }
-
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             bool ok = user.authenticated;
             if (ok)
             {
-                SetRemoteProgress(achievementID, progress);
+                double old;
+                if (!this.progress.TryGetValue(achievementID, out old))
+                {
+                    progressOrder.Add(achievementID);
+                }
+                this.progress[achievementID] = Math.Max(old, progress);
+                Save();
                 Console.WriteLine("[Play Games] achievement " + achievementID + " progress " + progress + " reported");
             }
             else
