@@ -230,16 +230,11 @@ public class Projectile : MonoBehaviour
 
     public void SetEnabled(bool bodyEnabled, bool colliderEnabled, bool trailEnabled)
     {
-        // All three references are needed; otherwise nothing changes.
-        if (!bodyTransform || !col || trail == null)
-        {
-            Debug.LogWarning("SetEnabled called before initialising all references.");
-            return;
-        }
-
-        bodyTransform.gameObject.SetActive(bodyEnabled);
-        col.enabled = colliderEnabled;
-        trail.GetGameObject().SetActive(trailEnabled);
+        // Acts on the references it has: a level reset can reach a duplicator's copies before
+        // their body and trail are made, and their collider must still be set.
+        if (bodyTransform) bodyTransform.gameObject.SetActive(bodyEnabled);
+        if (col) col.enabled = colliderEnabled;
+        if (trail != null) trail.GetGameObject().SetActive(trailEnabled);
     }
 
     private void OnTriggerEnter2D(Collider2D other)

@@ -205,10 +205,14 @@ public class GameSceneTests : GameTest
         Assert.True(Active("Beacon"));
     }
 
-    [Fact] // job 15
-    public void ADuplicatorSplitsTheShipInTwo()
+    [Theory] // job 15
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ADuplicatorSplitsTheShipInTwo(bool afterAReset)
     {
         Open("Group1", 4, Tutorials);
+        // A launch and a reset by hand reach the duplicator while it still lies in the panel.
+        if (afterAReset) Assert.DoesNotContain("[Warning]", Run("click LaunchButton", "click LaunchButton"));
         Drop(0, 0);
         Launch(2.6f);
         // The ship is gone; its two copies fly on at minus and plus 30 degrees.
