@@ -123,9 +123,8 @@ public static class MainMenuScene
         return new[] { stars.gameObject, ship, glow };
     }
 
-    /// <summary>The levels menu (LevelGroupsPanel): the group list and Back, and beside them one panel
-    /// of pages per group (not inside the menu, whose deactivation would stop their own hiding).
-    /// GameScene's completed menu uses the same.</summary>
+    /// <summary>The levels menu (LevelGroupsPanel): the group list, one panel of pages per group, and
+    /// Back. GameScene's completed menu uses the same.</summary>
     public static LevelGroupsPanel LevelsPanel(Transform parent)
     {
         LevelGroupsPanel panel = Ui.UiObj("LevelsPanel", parent).AddComponent<LevelGroupsPanel>();
@@ -149,7 +148,7 @@ public static class MainMenuScene
                 Ui.Set(group, "lockedText", locked);
                 Ui.Set(panel, names[i].ToLowerInvariant() + "Button", group);
             }
-            Animator pagesAnimator = Ui.Panel(names[i] + "Levels", panel.transform, true);
+            Animator pagesAnimator = Ui.Panel(names[i] + "Levels", menu.transform, false);
             HorizontalScrollLevelsPanel pages = pagesAnimator.gameObject.AddComponent<HorizontalScrollLevelsPanel>();
             Ui.Set(pages, "panelAnimator", pagesAnimator);
             Ui.Set(pages, "newLevelPanelPrefab", Assets.LevelPanel);

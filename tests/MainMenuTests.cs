@@ -63,8 +63,13 @@ public class MainMenuTests : GameTest
 
         Run("click Back");
         Assert.Contains("Shown", Line(Screen(), "animator Groups:"));
-        Run("key Escape", "wait 0.5");
-        Assert.Equal("animator MenuPanel: Shown", Line(Screen(), "animator MenuPanel:"));
+        // Escape from a group's pages goes to the main menu and leaves no page up, then or on the next Play.
+        Run("click Tutorials", "key Escape", "wait 1.5");
+        screen = Screen();
+        Assert.Equal("animator MenuPanel: Shown", Line(screen, "animator MenuPanel:"));
+        Assert.DoesNotContain("LevelButton", screen);
+        Run("click Play", "wait 0.5");
+        Assert.Null(Line(Screen(), "animator TutorialsLevels:"));
 
         // Every level before Group3 completed: all groups open; Group1's ship banner is dimmed
         // while its achievement is locked, and the 22nd level is for the full version only.

@@ -175,6 +175,11 @@ namespace UnityEngine
             }
             else if (wasActive && !now)
             {
+                // As the engine does by default, a deactivated Animator's parameters go back to their defaults.
+                foreach (Animator animator in go.GetComponentsInChildren<Animator>(true))
+                {
+                    animator.ResetParameters();
+                }
                 foreach (Coroutine co in coroutines)
                 {
                     if (!co.done && (!Object.Alive(co.owner) || !co.owner.owner.activeInHierarchy))

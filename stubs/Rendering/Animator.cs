@@ -1,5 +1,6 @@
-// Stand-in for the engine's Animator: keeps its bool and trigger parameters and plays nothing,
-// so no animation event fires. The host reads TrueBools and SetTriggers.
+// Stand-in for the engine's Animator: keeps its bool and trigger parameters (back to their defaults
+// when its object is deactivated) and plays nothing, so no animation event fires. The host reads
+// TrueBools and SetTriggers.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -41,6 +42,12 @@ namespace UnityEngine
         public void ResetTrigger(string name)
         {
             m_SetTriggers.Remove(name);
+        }
+
+        internal void ResetParameters()
+        {
+            m_TrueBools.Clear();
+            m_SetTriggers.Clear();
         }
     }
 }
