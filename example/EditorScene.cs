@@ -1,5 +1,6 @@
-// EditorScene as the editor would have laid it out: a level, a camera that finds and initialises it,
-// and the save-level menu with a button that shows it for that level.
+// EditorScene as the editor would have laid it out: the social services and customisation managers,
+// a level, a camera that finds and initialises it, and the save-level menu with a button that shows
+// it for that level.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -11,6 +12,10 @@ public static class EditorScene
 
     public static void Build()
     {
+        // The level's ship takes its style from the manager, which must exist first; a saved style is
+        // looked up among the achievements, so the social services come before it, as in MainMenuScene.
+        Ui.Add<SocialServicesManager>("SocialServicesManager", null);
+        MainMenuScene.CustomisationManager();
         Ui.Add<EventSystem>("EventSystem", null);
         Camera camera = Ui.Add<Camera>("Main Camera", null, new Vector3(0, 0, -10));
         camera.tag = "MainCamera";

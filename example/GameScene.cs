@@ -116,7 +116,12 @@ public static class GameScene
 
         Animator stand = Ui.Panel("StarStand", t, true);
         Ui.Set(menu, "starStandAnimator", stand);
-        Ui.Set(menu, "stars", new[] { Ui.Image("Star1", stand.transform), Ui.Image("Star2", stand.transform), Ui.Image("Star3", stand.transform) });
+        Image[] stars = { Ui.Image("Star1", stand.transform), Ui.Image("Star2", stand.transform), Ui.Image("Star3", stand.transform) };
+        foreach (Image star in stars)
+        {
+            star.sprite = Assets.Sprite("Star");
+        }
+        Ui.Set(menu, "stars", stars);
         Animator unlocks = Ui.Panel("StarsUnlock", t, true);
         StarsAnimationSoundsManager starSounds = unlocks.gameObject.AddComponent<StarsAnimationSoundsManager>();
         Ui.Set(starSounds, "star1Sound", Assets.Clip("Star1"));

@@ -14,11 +14,7 @@ public static class MainMenuScene
         SocialServicesManager social = Ui.Add<SocialServicesManager>("SocialServicesManager", null);
         Ui.Add<LevelsManager>("LevelsManager", null);
         Ui.Add<MusicManager>("MusicManager", null);
-        ProjectileCustomisationManager style = Ui.Add<ProjectileCustomisationManager>("ProjectileCustomisationManager", null);
-        Ui.Set(style, "defaultBody", Assets.DefaultBody);
-        Ui.Set(style, "defaultBodyPreview", Assets.DefaultBodyPreview);
-        Ui.Set(style, "defaultTrail", Assets.DefaultTrail);
-        Ui.Set(style, "defaultTrailPreview", Assets.DefaultTrailPreview);
+        CustomisationManager();
         Ui.Add<AdsManager>("AdsManager", null);
         Ui.Add<EventSystem>("EventSystem", null);
         Ui.Add<OneMoreScreenshottingScript>("Screenshotter", null);
@@ -69,6 +65,16 @@ public static class MainMenuScene
         Image loadingLogo = Ui.Image("LoadingLogo", loading.transform);
         Ui.Set(loadingLogo.gameObject.AddComponent<LoadingLogoLoader>(), "loadingLogoReference", loadingLogo);
         Ui.Set(manager, "loadingAnimator", loading);
+    }
+
+    /// <summary>The ProjectileCustomisationManager with its default body and trail.</summary>
+    public static void CustomisationManager()
+    {
+        ProjectileCustomisationManager style = Ui.Add<ProjectileCustomisationManager>("ProjectileCustomisationManager", null);
+        Ui.Set(style, "defaultBody", Assets.DefaultBody);
+        Ui.Set(style, "defaultBodyPreview", Assets.DefaultBodyPreview);
+        Ui.Set(style, "defaultTrail", Assets.DefaultTrail);
+        Ui.Set(style, "defaultTrailPreview", Assets.DefaultTrailPreview);
     }
 
     /// <summary>A root UI canvas the size of the screen.</summary>

@@ -30,5 +30,7 @@ public static class Program
                 break;
             }
         }
+        // The application quits: the engine destroys every object, so their OnDestroy runs.
+        EngineHost.Reset();
     }
 }

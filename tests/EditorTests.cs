@@ -13,6 +13,8 @@ public class EditorTests : GameTest
     public void TheSaveLevelMenuShowsTheLevelAndChangesIt()
     {
         Start(scene: "EditorScene");
+        // The level's ship has its style, from the manager laid in the scene.
+        Assert.True(Active("DefaultBody(Clone)"));
         Run("click Edit level");
         Level level = Live<Level>("Level 2").Single();
         string screen = Screen();

@@ -269,7 +269,7 @@ public class GameSceneTests : GameTest
         Assert.Contains("IsShown", Line(screen, "animator BestScore:"));
         Assert.Contains("NewAchievement", Line(screen, "animator CompletedCustomise:"));
         Assert.Equal(Resources.Load<Level>("Levels/Level 1").GetStarsForScore(score),
-            new[] { "Star1", "Star2", "Star3" }.Count(star => Live<Image>(star).Single().enabled));
+            screen.Split('\n').Count(l => l.StartsWith("image Star")));
         Assert.Contains("ACH_GOLDEN_HULLios.ach_golden_hull True", File.ReadAllText(DataFile("astate.sav")));
     }
 
@@ -380,6 +380,14 @@ public class GameSceneTests : GameTest
         Assert.False(Active("SupportUsPrompt"));
         Restart();
         Assert.InRange(PlayerPrefs.GetFloat("AdsManager.timewithoutads"), 0, 60);
+
+        // The program saves the time it played when it quits.
+        FreshEngine();
+        PlayerPrefs.SetFloat("AdsManager.timewithoutads", 5000);
+        Console.SetIn(new StringReader("wait 1\nquit\n"));
+        Program.Main(new[] { "--data", Data });
+        Host.Echo = false;
+        Assert.True(PlayerPrefs.GetFloat("AdsManager.timewithoutads") > 5000);
     }
 
     [Fact] // job 22
