@@ -155,7 +155,7 @@ public static class Host
         string parent = slash < 0 ? null : name.Substring(0, slash);
         name = name.Substring(slash + 1);
         List<Button> matches = Active().Select(go => go.GetComponent<Button>())
-            .Where(b => b != null && (parent == null || (b.transform.parent != null && b.transform.parent.name == parent)))
+            .Where(b => b != null && (parent == null || Under(b.transform, parent)))
             .Where(b => b.name == name
                 || b.GetComponentsInChildren<Text>().Any(t => t.gameObject.activeInHierarchy && t.text == name))
             .ToList();
@@ -171,6 +171,19 @@ public static class Host
         }
         EngineHost.Click(button);
         EngineHost.RunFrame();
+    }
+
+    /// <summary>Whether an object named parent is above t.</summary>
+    private static bool Under(Transform t, string parent)
+    {
+        for (t = t.parent; t != null; t = t.parent)
+        {
+            if (t.name == parent)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     /// <summary>Puts the finger over the UI objects named after "ui" in words (topmost first), or

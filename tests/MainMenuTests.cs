@@ -93,7 +93,7 @@ public class MainMenuTests : GameTest
     {
         Start();
         Wait(MenuShown);
-        Run("click Play", "wait 0.5", "click Tutorials", "wait 0.5", "click 1");
+        Run("click Play", "wait 0.5", "click Tutorials", "wait 0.5", "click TutorialsLevels/1");
         Assert.Contains("Show!", Line(Screen(), "animator LoadingScreen:"));
         Wait(0.5f);
         Assert.StartsWith("scene GameScene", Screen());
