@@ -517,26 +517,6 @@ namespace UnityEngine
 
         // ---- Frames ----
 
-        private static List<MonoBehaviour> Behaviours()
-        {
-            List<MonoBehaviour> list = new List<MonoBehaviour>();
-            foreach (GameObject go in sceneObjects.ToArray())
-            {
-                if (go.destroyed || !go.activeInHierarchy)
-                {
-                    continue;
-                }
-                foreach (Component c in go.components)
-                {
-                    if (c is MonoBehaviour mb)
-                    {
-                        list.Add(mb);
-                    }
-                }
-            }
-            return list;
-        }
-
         private static bool Ready(MonoBehaviour mb)
         {
             return Object.Alive(mb) && mb.awoken && mb.enabled && mb.owner.activeInHierarchy;
@@ -560,7 +540,7 @@ namespace UnityEngine
         // waits for it.
         private static void SendToAll(string message, bool startFirst)
         {
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in EngineHost.ActiveComponents<MonoBehaviour>())
             {
                 if (FindMessage(mb.GetType(), message, 0) == null)
                 {
@@ -590,7 +570,7 @@ namespace UnityEngine
             Time.deltaNow = delta;
             Input.BeginFrame();
 
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in EngineHost.ActiveComponents<MonoBehaviour>())
             {
                 TryStart(mb);
             }
