@@ -71,6 +71,7 @@ public class CameraZoom : MonoBehaviour {
 	//--will be called on an onMouseUp event
 	public void StopZooming() {
 		StopAllCoroutines ();
+		coroutineRunning = false;
 	}
 	
 	public float SetZoom (float cameraSize) {
@@ -139,15 +140,14 @@ public class CameraZoom : MonoBehaviour {
 	public void ZoomIn() {
 		zoomedIn = true;
 		SetZoom(minCameraSize);
-		// Receives the size difference, not a size, so the bound is scaled by that difference.
-		UpdateCameraFollow (minCameraSize - maxCameraSize);
+		UpdateCameraFollow (minCameraSize);
 	}
 	
 	// Zooms out the camera and projectiles, if any
 	public void ZoomOut() {
 		zoomedIn = false;
 		SetZoom(maxCameraSize);
-		UpdateCameraFollow (maxCameraSize - minCameraSize);
+		UpdateCameraFollow (maxCameraSize);
 	}
 	
 	// Zoom in if we are out and out if we are in
@@ -163,6 +163,7 @@ public class CameraZoom : MonoBehaviour {
 	public void PinchZoom(float distanceInPixels) {
 		// Stops any coroutine that was running before
 		StopAllCoroutines();
+		coroutineRunning = false;
 		
 		// Update the zoom accordingly
 		float zoomAmount = -(distanceInPixels / Screen.height) * zoomPerScreenHeightPinched;

@@ -130,6 +130,11 @@ public class GameSceneTests : GameTest
         Assert.Equal(300f / 720 * 4, Where("Main Camera").x, 1);
         Run("wait 0.3", "touch 1200 360", "move 100 360", "release");
         Assert.Equal(9 - 2 * 1280f / 720, Where("Main Camera").x, 1);
+
+        // A pinch while the next level's zoom runs; the level after that is still fitted.
+        Run("click PauseButton", "click PauseNextLevel", "pinch 540 360 740 360", "pinch 140 360 1140 360", "release");
+        Run("click PauseButton", "click PauseNextLevel", "wait 4");
+        Assert.Equal(9 / (1280f / 720) * 1.3f, Camera.main.orthographicSize, 1);
     }
 
     [Fact] // job 14

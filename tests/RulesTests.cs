@@ -339,13 +339,19 @@ public class RulesTests : EngineTest
     }
 
     [Fact]
-    public void CameraStaysInsideThePaddedBoundingBox()
+    public void CameraStaysInsideThePaddedBoundingBox_ZoomingScalesTheFollowDistance()
     {
         var cam = Make<Camera>("Main Camera");
         cam.gameObject.tag = "MainCamera";
         cam.orthographicSize = 3;
+        // Built inactive, so each Awake finds the other, as in a loaded scene.
+        cam.gameObject.SetActive(false);
         var zoom = cam.gameObject.AddComponent<CameraZoom>();
+        Set(zoom, "minCameraSize", 2f);
+        Set(zoom, "zoomAnimationSpeed", 2f);
         var move = cam.gameObject.AddComponent<CameraMovement>();
+        move.upperDistanceBound = 3;
+        cam.gameObject.SetActive(true);
         var box = new GameObject("BoundingBox");
         box.transform.localScale = new Vector3(20, 10, 1);
         Vector3 BoundFrom(float x, float y)
@@ -371,6 +377,19 @@ public class RulesTests : EngineTest
         box.transform.localScale = new Vector3(2, 2, 1);
         move.SetBoundingBox(box);
         Near(new Vector3(0, -panel / 2, -10), BoundFrom(3, 3));
+
+        // The follow distance, 3 at size 3, goes with the size zoomed to; a stopped zoom lets the next run.
+        box.transform.localScale = new Vector3(20, 10, 1);
+        move.SetBoundingBox(box);
+        EngineHost.RunFrame();
+        zoom.ZoomIn();
+        Assert.Equal(2f, move.upperDistanceBound, 3);
+        zoom.ZoomOut();
+        Assert.Equal(11 / cam.aspect * 1.3f, move.upperDistanceBound, 3);
+        zoom.StopZooming();
+        zoom.ZoomIn();
+        EngineHost.RunFrames(300);
+        Assert.Equal(2f, cam.orthographicSize, 3);
     }
 
     [Fact]
