@@ -148,8 +148,9 @@ public class Laser : Receiver, Level.ResettableOnProjectileDeath {
             endEffect.Stop();
         }
 
-        // Without a hit the line has maxLength vertices and hitPoint is left unchanged, so the
-        // last vertex is drawn at the old hit point.
+        // Without a hit the line has maxLength vertices and its last vertex at the beam's full
+        // length.
+        hitPoint = (Vector2)transform.position + direction * maxLength;
         length = (int) maxLength;
         lineRenderer.SetVertexCount(length);
         return;

@@ -196,6 +196,12 @@ public class GameSceneTests : GameTest
         Launch(0.1f);
         Assert.True(WaitFor(() => Active("Debris(Clone)"), 5), "the ship was not destroyed");
         Assert.Equal(0f, Where("Debris(Clone)").x, 0);
+
+        // With the wall above gone, nothing stops the beam: it ends at its full length of 50.
+        Live<Transform>("Top").Single().gameObject.SetActive(false);
+        Wait(0.1f);
+        LineRenderer beam = Live<LineRenderer>("Laser").Single();
+        Assert.Equal(50 - 4.2f, beam.GetPosition(beam.positionCount - 1).y, 1);
     }
 
     [Fact] // job 15
