@@ -64,7 +64,7 @@ public class PlaceableOverlap : MonoBehaviour
 		// Ignores its own placeable and its children, other placeable bodies, a moving projectile,
 		// debris and selectable areas; only the remaining colliders count as overlaps.
 		if (col.gameObject == transform.parent.gameObject ||
-			col.transform.parent.gameObject == transform.parent.gameObject)
+			col.transform.parent == transform.parent)
 		{
 			return true;
 		}

@@ -258,7 +258,8 @@ public class RulesTests : EngineTest
         var statuses = new List<bool>();
         oa.OnOverlapStatusChanged += statuses.Add;
 
-        Collider2D planet = Solid("Planet"), moon = Solid("Moon");
+        // The moon is a root object, with no parent.
+        Collider2D planet = Solid("Planet"), moon = Make<CircleCollider2D>("Moon");
         Collider2D flying = Solid("Ship", "Player"), resting = Solid("Ship2", "Player");
         flying.gameObject.AddComponent<Rigidbody2D>().isKinematic = false;
         resting.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
