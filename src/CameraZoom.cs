@@ -82,8 +82,8 @@ public class CameraZoom : MonoBehaviour {
 	// This function basically sets the target zoom to the size value. The return amount indicates by how much the zoom was modified
 	protected float SetZoom (float cameraSize, float speeedOfZoom) {
 
-		//--the camera zoom is already at requested zoom amount
-		if (cameraSize == CurrentZoom) {
+		//--the camera zoom is already at requested zoom amount, and no animation moves it away
+		if (cameraSize == CurrentZoom && !coroutineRunning) {
 			return 0;
 		}
 
