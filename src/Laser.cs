@@ -69,6 +69,9 @@ public class Laser : Receiver, Level.ResettableOnProjectileDeath {
             RenderLaser();
         } else {
             lineRenderer.enabled = false;
+            if (endEffect && endEffect.isPlaying) {
+                endEffect.Stop();
+            }
         }
     }
 
