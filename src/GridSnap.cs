@@ -15,9 +15,7 @@ public class GridSnap
     public GridSnap(float gridSize, Vector3 gridOrigin = new Vector3())
     {
         this.gridSize = Mathf.Abs(gridSize); //this algorithm doesn't work with negative sizes, so we force positive
-        // Uses the raw argument, not the absolute value, so a negative size gives a negative half
-        // size.
-        this.halfSize = gridSize / 2;
+        this.halfSize = this.gridSize / 2;
         this.gridOrigin = gridOrigin;
         unsnappedPosition = gridOrigin;
         UpdateSnappedPos();

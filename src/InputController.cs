@@ -363,8 +363,8 @@ public class InputController : MonoBehaviour
         else
         {
             MoveMultiplier = FINE_MOVEMENT_MULTIPLIER;
-            // Unlike the branch above, the animator is not null-checked here.
-            fineMovementAnimation.SetBool("Shown", true);
+            if (fineMovementAnimation)
+                fineMovementAnimation.SetBool("Shown", true);
             fineMovementEnabled = true;
             if (MusicManager.Instance)
                 MusicManager.Instance.PlaySoundEffect(fineMovementSound);
