@@ -47,9 +47,10 @@ public class PlanetAtmosphere : MonoBehaviour
 			Rigidbody2D rb = other.gameObject.GetComponentInChildren<Rigidbody2D>();
 			if (rb)
 			{
-				// Re-entering adds the body again, and a duplicate entry gets the pull and drag
-				// twice per step.
-				projectilesInAtmosphere.Add(rb);
+				// Re-entering does not add the body again, so it never gets the pull and drag twice
+				// per step.
+				if (!projectilesInAtmosphere.Contains(rb))
+					projectilesInAtmosphere.Add(rb);
 			}
 			else
 			{

@@ -33,7 +33,7 @@ public class Projectile : MonoBehaviour
     private Rigidbody2D rbody;
     private CircleCollider2D col;
     private Vector3 originalPosition;
-	private Collider2D enteredForceField;
+	private List<Collider2D> enteredForceFields = new List<Collider2D>();
 
 	private bool autoOrientation;
 	private float reverseAngleOffset;
@@ -144,9 +144,10 @@ public class Projectile : MonoBehaviour
         
         if (bodyTransform) bodyTransform.gameObject.SetActive(true);
         if (col) col.enabled = true;
-		// Restores collision with the force field that was ignored on entering an atmosphere.
-		if (col && enteredForceField) Physics2D.IgnoreCollision(col, enteredForceField, false);
-		enteredForceField = null;
+		// Restores collision with each force field that was ignored on entering an atmosphere.
+		foreach (Collider2D field in enteredForceFields)
+			if (col && field) Physics2D.IgnoreCollision(col, field, false);
+		enteredForceFields.Clear();
 
 		autoOrientation = true;
 		reverseAngleOffset = 0;
@@ -255,7 +256,8 @@ public class Projectile : MonoBehaviour
 			PlanetAtmosphere atmos = other.gameObject.GetComponent<PlanetAtmosphere>();
 			if (atmos)
 			{
-				enteredForceField = atmos.ForceField.GetComponent<Collider2D>();
+				Collider2D enteredForceField = atmos.ForceField.GetComponent<Collider2D>();
+				enteredForceFields.Add(enteredForceField);
 				// The projectile passes through this atmosphere's force field instead of colliding
 				// with it and being destroyed.
 				Physics2D.IgnoreCollision(this.col, enteredForceField);
