@@ -34,7 +34,10 @@ public class CommandsHistoryManager
         {
             //Vive la complicated logic
             if(placeable.IsActive == placeableInitiallyActive)
-                RecordCommand(new MoveCommand(placeable, placeableInitialPosition, placeable.GetPosition())); //position change
+            {
+                if (placeable.GetPosition() != placeableInitialPosition) //a tap that moves nothing records nothing
+                    RecordCommand(new MoveCommand(placeable, placeableInitialPosition, placeable.GetPosition())); //position change
+            }
             else if (placeable.IsActive)
                 RecordCommand(new SpawnPlaceableCommand(placeable, pPanel, placeable.GetPosition(), currentLevel)); //spawned
             else if (!placeable.IsActive)
