@@ -65,6 +65,8 @@ public class PauseMenu : MonoBehaviour
 		nextLevelButton.interactable = nextLevelUnlocked;
 
 
+		// Cancels a deactivation that a Hide less than 1 s ago left pending.
+		StopAllCoroutines();
 		gameObject.SetActive(true);
 		IsShown = true;
 		anim.ResetTrigger("Hide");

@@ -323,7 +323,8 @@ public class GameSceneTests : GameTest
 
         Run("click PauseButton", "click PauseNextLevel");
         Assert.True(Active("Tutorial 2(Clone)"));
-        Run("click PauseButton", "click PauseNextLevel", "click PauseButton");
+        // Shown again at once after a Hide, it stays up past the Hide's delayed deactivation.
+        Run("click PauseButton", "click PauseNextLevel", "click PauseButton", "wait 1.1");
         Assert.True(Active("Tutorial 3(Clone)"));
         Assert.Contains("button PauseNextLevel (cannot be pressed)", Screen());
         Run("click PauseMainMenu");
