@@ -239,6 +239,8 @@ public class CompletedMenu : MonoBehaviour
 
 	public void Show(float score, float bestScore, int placeablesLeft, float flightTime, Level currentLevel, int levelIndexNumber)
 	{
+		// Cancels a deactivation that a Hide less than 1 s ago left pending.
+		StopAllCoroutines();
 		// Activate first, because the score coroutine cannot be started on an inactive object.
 		gameObject.SetActive(true);
 		menuAnimator.ResetTrigger("Hide");

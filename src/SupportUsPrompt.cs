@@ -143,6 +143,8 @@ public class SupportUsPrompt : MonoBehaviour {
 	}
 
 	public void Show() {
+		// Cancels a deactivation that a Hide less than 0.5 s ago left pending.
+		StopAllCoroutines ();
 		this.gameObject.SetActive (true);
 		// The flags are cleared on every Show so the analytics for one prompt do not leak into the
 		// next.
