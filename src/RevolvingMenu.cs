@@ -679,14 +679,15 @@ public class RevolvingMenu : MonoBehaviour {
 		
 		// Determine radians
 		float angle = AngleSinged(start, newPos, Vector3.back);
+		float angleBefore = accumulatedAngle;
 		
 		RotateMenuAroundPivot(angle, false);
 		
 		// Calculate Velocity
 		startingPosition = Input.mousePosition;
 		
-		// Record angle
-		velocitiesBuffer[nextVelocityBufferIndex] = angle / deltaTime;
+		// Record the angle the menu turned, none when the lock rejected it
+		velocitiesBuffer[nextVelocityBufferIndex] = (accumulatedAngle - angleBefore) / deltaTime;
 		nextVelocityBufferIndex = (nextVelocityBufferIndex + 1) % velocitiesBuffer.Length;
 	}
 

@@ -120,6 +120,10 @@ public class MainMenuTests : GameTest
         Run("touch 640 360", "move 720 360", "move 800 360", "release", "wait 3", "touch 640 360", "release");
         Assert.Equal("image LoadingLogo sprite Golden Hull Preview", Line(Screen(), "image LoadingLogo "));
         Assert.Contains("object GoldenBody(Clone)", Run("find GoldenBody(Clone)"));
+        // Locked, a drag neither turns the menu nor leaves it spinning once let go.
+        Live<RevolvingMenu>("RevolvingMenu").Single().lockType = RevolvingMenu.IngameMenuLock.FULL_LOCK;
+        Run("touch 640 360", "move 720 360", "move 900 360", "release", "wait 3", "touch 640 360", "release");
+        Assert.Equal("image LoadingLogo sprite Golden Hull Preview", Line(Screen(), "image LoadingLogo "));
 
         Restart();
         Wait(0.5f);
