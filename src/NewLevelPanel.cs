@@ -129,7 +129,8 @@ public class NewLevelPanel : MonoBehaviour
     public void UpdatePanel()
     {
         int i = 0;
-        var enumerator = buttons.GetEnumerator();
+        // Walks a copy, since new buttons are added to the list during the walk.
+        var enumerator = new List<NewLevelButton>(buttons).GetEnumerator();
 
         Scene currentScene = SceneManager.GetActiveScene();
         string sceneName = currentScene.name;
