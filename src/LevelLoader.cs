@@ -56,8 +56,8 @@ public class LevelLoader : MonoBehaviour {
     public string GetNextLevelName()
     {
         int index = CurrentLevelIndex + 1;
-        // The upper bound is Count, not Count - 1, so the last level maps to index Count.
-        index = Mathf.Clamp(index, 0, levelIndex.Count);
+        // The upper bound is Count - 1, so the last level maps to itself.
+        index = Mathf.Clamp(index, 0, levelIndex.Count - 1);
         return levelIndex.GetLevelForIndex(index);
     }
 

@@ -137,6 +137,12 @@ public class RulesTests : EngineTest
         Assert.Equal(-1, index.GetIndexForLevel("Fourth"));
         Assert.Null(index.GetLevelForIndex(3));
         Assert.Null(index.GetLevelForIndex(-1));
+        // On the last level, the next level's name is its own.
+        var loader = Make<LevelLoader>("Loader");
+        Set(loader, "levelContainer", new GameObject("Levels").transform);
+        loader.Init();
+        loader.LoadLevel(2);
+        Assert.Equal("Third", loader.GetNextLevelName());
 
         File.WriteAllText(IndexFile, "\n\nA\n\nB");
         Assert.True(LevelIndexManager.TryLoadIndexFile(out index));
