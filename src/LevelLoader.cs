@@ -145,9 +145,9 @@ public class LevelLoader : MonoBehaviour {
 
         // DestroyImmediate removes the old level's objects at once, before the new prefab is
         // instantiated into the same container.
-        foreach(Transform child in levelContainer)
+        for (int i = levelContainer.childCount - 1; i >= 0; i--)
         {
-            DestroyImmediate(child.gameObject);
+            DestroyImmediate(levelContainer.GetChild(i).gameObject);
         }
 
         // Get rid of useless resources
@@ -236,8 +236,9 @@ public class LevelLoader : MonoBehaviour {
 
         string name = levelIndex.GetLevelForIndex(index);
         Level l = LoadLevel(name);
-        // The index is assigned even if loading by name returned null.
-        this.CurrentLevelIndex = index;
+        // The index is assigned only if loading by name returned a level.
+        if (l != null)
+            this.CurrentLevelIndex = index;
         return l;
     }
     
@@ -248,14 +249,13 @@ public class LevelLoader : MonoBehaviour {
     public bool TryLoadNextLevel()
     {
         int index = CurrentLevelIndex + 1;
-        // Checks the same bounds and version access as LoadLevel(int), so a false result means
-        // nothing was unloaded.
+        // Checks the same bounds and version access as LoadLevel(int), so a false result here
+        // means nothing was unloaded.
         if (index < 0 || index >= levelIndex.Count || !LevelVersionAccess.LevelIsAvailable(index))
         {
             return false;
         }
-        this.LoadLevel(index);
-        return true;
+        return this.LoadLevel(index) != null;
     }
 
     /// <summary>
