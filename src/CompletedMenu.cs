@@ -268,6 +268,7 @@ public class CompletedMenu : MonoBehaviour
 		flightTimeScoreAnimator.SetBool("IsShown", false);
 		totalScoreAnimator.SetBool("IsShown", false);
 		bestScoreAnimator.SetBool("IsShown", false);
+		ScoreRibbonAnimator.SetBool("IsShown", false);
 		starStandAnimator.SetBool("show", false);
 		starsUnlocksAnimator.SetBool("PlayStarUnlockAnimation", false);
 		// The counting ends here too, so it cannot start its sound again once that is stopped.
