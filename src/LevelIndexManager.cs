@@ -17,8 +17,9 @@ public class LevelIndexManager {
 		List<Level> levels = new List<Level>();
 		foreach (GameObject go in levelGameObjects) {
 			Level l = go.GetComponent<Level>();
-			// A prefab without a Level adds null, which LevelIndex then dereferences.
-			levels.Add(l);
+			// A prefab without a Level is left out of the index.
+			if (l != null)
+				levels.Add(l);
 		}
 
 		// Sort the list
