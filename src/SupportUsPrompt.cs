@@ -42,6 +42,7 @@ public class SupportUsPrompt : MonoBehaviour {
 
 	private bool watchedAnAd;
 	private bool openedStore;
+	private bool shown;
 
 	void Awake() {
 		anim = GetComponent<Animator> ();
@@ -136,8 +137,8 @@ public class SupportUsPrompt : MonoBehaviour {
 		// would cut it off.
 		UsefulCoroutines.DelayAction (0.5f, () => this.gameObject.SetActive (false), this);
 
-		// Analytics
-		if (!watchedAnAd && !openedStore) {
+		// Analytics, only for a prompt that was shown
+		if (shown && !watchedAnAd && !openedStore) {
 			AnalyticsManager.LogSupportUsDialog ("DirectClose");
 		}
 	}
@@ -150,6 +151,7 @@ public class SupportUsPrompt : MonoBehaviour {
 		// next.
 		watchedAnAd = false;
 		openedStore = false;
+		shown = true;
 		UpdateTextAndButtons (PromptConfiguration.Default);
 		anim.SetBool ("Shown", true);
 		// Showing the prompt counts as an ad for spacing, so the next ad needs the full interval
