@@ -32,10 +32,10 @@ public class NewLevelButton : MonoBehaviour
 
     private Outline textOutline;
 
-    private void Start()
+    private void Awake()
     {
-        // Falls back to a Button on the same object; without one the button is unusable, so it
-        // throws.
+        // Runs on instantiation, before the panel adds listeners and sets availability. Falls
+        // back to a Button on the same object; without one the button is unusable, so it throws.
         if(!buttonComponent)
         {
             Debug.LogWarning("Button component public field not assigned in new level button; will now try to find component on its own.");
