@@ -72,7 +72,7 @@ public class Projectile : MonoBehaviour
 			Destroy(debris.Dequeue().gameObject, REMOVE_DEBRIS_TIME);
 		}
 
-		Transform debrisInstance = (Transform)Instantiate(destructionDebrisPrefab, transform.position, transform.rotation);
+		Transform debrisInstance = Instantiate(destructionDebrisPrefab, transform.position, transform.rotation);
 		Rigidbody2D[] debrisObjects = debrisInstance.GetComponentsInChildren<Rigidbody2D>();
 		foreach (Rigidbody2D d in debrisObjects)
 		{
@@ -114,7 +114,7 @@ public class Projectile : MonoBehaviour
 
     public static float GetAngleFromDirection(Vector2 direction)
     {
-        Vector3 dir = (Vector3)direction;
+        Vector3 dir = direction;
         // Vector3.Angle gives only 0 to 180; the sign of the cross product's z restores the
         // downward half, so (0, -1) yields -90.
         float angle = Vector3.Angle(Vector3.right, dir);
