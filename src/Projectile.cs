@@ -262,10 +262,10 @@ public class Projectile : MonoBehaviour
 				// with it and being destroyed.
 				Physics2D.IgnoreCollision(this.col, enteredForceField);
 
-				float xThreshold = enteredForceField.transform.position.x - this.transform.position.x;
+				float xOffset = enteredForceField.transform.position.x - this.transform.position.x;
 				// The sign picks the direction of the 180 degree turn from which side the
 				// projectile enters.
-				if (xThreshold > 0)
+				if (xOffset > 0)
 				{
 					StartCoroutine(ReverseOrientation(180));
 				}
@@ -277,7 +277,7 @@ public class Projectile : MonoBehaviour
 		}
     }
 
-	private void OnCollisionEnter2D(Collision2D col)
+	private void OnCollisionEnter2D(Collision2D collision)
 	{
 		// Any solid collision destroys the projectile; triggers do not reach here.
 		DestroyProjectile(true, true);
