@@ -354,18 +354,18 @@ public class CameraMovement : MonoBehaviour {
 			return false;
 		}
 
-		Vector3 firstProjectilePosition = GetProjectilesAveragePosition (projectiles);
+		Vector3 averagePosition = GetProjectilesAveragePosition (projectiles);
 
 		// If this is the first iteration it means the projectile was probably just thrown, and we need
 		// to store where the projectile is, so we can take the difference in the next
 		if (firstIterationOfMultipleFollow || lastNumberOfProjectiles != projectiles.Count) {
 			firstIterationOfMultipleFollow = false;
-			lastAvgPosition = firstProjectilePosition;
+			lastAvgPosition = averagePosition;
 			lastNumberOfProjectiles = projectiles.Count;
 			return false;
 		}
 
-		Vector2 screenToCamProjDist = firstProjectilePosition - transform.position;
+		Vector2 screenToCamProjDist = averagePosition - transform.position;
 
 		// bounds the camera
 		cameraVelocity = Vector2.zero;
@@ -374,7 +374,7 @@ public class CameraMovement : MonoBehaviour {
 		Vector2 distanceScale = AbsoluteVector(screenToCamProjDist) / upperDistanceBound;
 
 		// follows the projectile in the direction 
-		var averageVelocity = (firstProjectilePosition - lastAvgPosition) / deltaTime;
+		var averageVelocity = (averagePosition - lastAvgPosition) / deltaTime;
 		cameraVelocity = averageVelocity;
 		cameraVelocity.Scale (distanceScale);
 
@@ -401,7 +401,7 @@ public class CameraMovement : MonoBehaviour {
 			cameraVelocity += direction;
 		}
 
-		lastAvgPosition = firstProjectilePosition;
+		lastAvgPosition = averagePosition;
 		lastNumberOfProjectiles = projectiles.Count;
 
 		return true;
