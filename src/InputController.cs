@@ -229,8 +229,8 @@ public class InputController : MonoBehaviour
             if (Input.mousePosition.x < 0 || Input.mousePosition.x > Screen.width)
                 return;
             Placeable p = placeablesPanel.Image2Placeable(selectedPreview);
-            Vector2 v = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            p.SetPositionAndVisibility(v, true);
+            Vector2 touchPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            p.SetPositionAndVisibility(touchPosition, true);
             // The preview is removed as soon as the piece leaves the panel; an undo rebuilds the
             // previews from the level.
             placeablesPanel.TryDestroy(selectedPreview);
@@ -239,7 +239,7 @@ public class InputController : MonoBehaviour
             // Resets the snap origin to the spawn point so later deltas snap relative to where the
             // piece was dropped.
             gridSnap.SetInitialPosition(selectedPlaceable.GetPosition());
-            mouseDownWorldPosition = v;
+            mouseDownWorldPosition = touchPosition;
         }
         else if (selectedPlaceable == null && selectedPreview == null)
         {
