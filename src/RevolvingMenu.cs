@@ -678,7 +678,7 @@ public class RevolvingMenu : MonoBehaviour {
 		Vector3 newPos = Input.mousePosition - rotationPivot;
 		
 		// Determine radians
-		float angle = AngleSinged(start, newPos, Vector3.back);
+		float angle = AngleSigned(start, newPos, Vector3.back);
 		float angleBefore = accumulatedAngle;
 		
 		RotateMenuAroundPivot(angle, false);
@@ -816,7 +816,7 @@ public class RevolvingMenu : MonoBehaviour {
 	/// <param name="v1">V1.</param>
 	/// <param name="v2">V2.</param>
 	/// <param name="normal">Normal.</param>
-	public static float AngleSinged(Vector3 v1, Vector3 v2, Vector3 normal) {
+	public static float AngleSigned(Vector3 v1, Vector3 v2, Vector3 normal) {
 		// Atan2 of the cross product along the normal against the dot product gives a signed angle
 		// in -180..180 degrees.
 		return Mathf.Atan2(Vector3.Dot(normal, Vector3.Cross(v1, v2)), Vector3.Dot(v1, v2)) * Mathf.Rad2Deg;
