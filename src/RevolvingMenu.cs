@@ -527,14 +527,14 @@ public class RevolvingMenu : MonoBehaviour {
 		// Rotation around pivot only works when the parent is on the page origin
 		// since we are design to exist as part of a menu, we always have a parent that follows that axis
 
-		Vector2 vector = element.anchoredPosition;
+		Vector2 offset = element.anchoredPosition;
 
 		Vector2 pos;
 		// Negated so that positive degrees rotate clockwise on screen, matching the sign used by
 		// the lock checks and by the element lists.
 		float angle = -degrees * Mathf.Deg2Rad;
-		pos.x = Mathf.Cos(angle) * vector.x - Mathf.Sin(angle) * vector.y;
-		pos.y = Mathf.Sin(angle) * vector.x + Mathf.Cos(angle) * vector.y;
+		pos.x = Mathf.Cos(angle) * offset.x - Mathf.Sin(angle) * offset.y;
+		pos.y = Mathf.Sin(angle) * offset.x + Mathf.Cos(angle) * offset.y;
 		element.anchoredPosition = pos;
 	}
 
