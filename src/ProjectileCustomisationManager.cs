@@ -194,19 +194,19 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	{
 		if ((bool)currentBodyAchievement)
 		{
-			PlayerPrefs.SetString("ProjectileCustomisationManager.bodyprefskey", currentBodyAchievement.GetAchievementHashCode());
+			PlayerPrefs.SetString(BODY_PREFS_KEY, currentBodyAchievement.GetAchievementHashCode());
 		}
 		else
 		{
-			PlayerPrefs.DeleteKey("ProjectileCustomisationManager.bodyprefskey");
+			PlayerPrefs.DeleteKey(BODY_PREFS_KEY);
 		}
 		if ((bool)currentTrailAchievement)
 		{
-			PlayerPrefs.SetString("ProjectileCustomisationManager.tailprefskey", currentTrailAchievement.GetAchievementHashCode());
+			PlayerPrefs.SetString(TAIL_PREFS_KEY, currentTrailAchievement.GetAchievementHashCode());
 		}
 		else
 		{
-			PlayerPrefs.DeleteKey("ProjectileCustomisationManager.tailprefskey");
+			PlayerPrefs.DeleteKey(TAIL_PREFS_KEY);
 		}
 	}
 
@@ -215,8 +215,8 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	/// </summary>
 	private void LoadSavedStyleAsCurrent()
 	{
-		string @string = ((!PlayerPrefs.HasKey("ProjectileCustomisationManager.bodyprefskey")) ? null : PlayerPrefs.GetString("ProjectileCustomisationManager.bodyprefskey"));
-		string text = ((!PlayerPrefs.HasKey("ProjectileCustomisationManager.tailprefskey")) ? null : PlayerPrefs.GetString("ProjectileCustomisationManager.tailprefskey"));
+		string @string = ((!PlayerPrefs.HasKey(BODY_PREFS_KEY)) ? null : PlayerPrefs.GetString(BODY_PREFS_KEY));
+		string text = ((!PlayerPrefs.HasKey(TAIL_PREFS_KEY)) ? null : PlayerPrefs.GetString(TAIL_PREFS_KEY));
 		if (@string != null || text != null)
 		{
 			Achievement[] allAchievements = SocialServicesManager.Instance.GetAchievementsManager().GetAllAchievements();
