@@ -215,9 +215,9 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	/// </summary>
 	private void LoadSavedStyleAsCurrent()
 	{
-		string @string = ((!PlayerPrefs.HasKey(BODY_PREFS_KEY)) ? null : PlayerPrefs.GetString(BODY_PREFS_KEY));
-		string text = ((!PlayerPrefs.HasKey(TAIL_PREFS_KEY)) ? null : PlayerPrefs.GetString(TAIL_PREFS_KEY));
-		if (@string != null || text != null)
+		string savedBodyHash = !PlayerPrefs.HasKey(BODY_PREFS_KEY) ? null : PlayerPrefs.GetString(BODY_PREFS_KEY);
+		string savedTrailHash = !PlayerPrefs.HasKey(TAIL_PREFS_KEY) ? null : PlayerPrefs.GetString(TAIL_PREFS_KEY);
+		if (savedBodyHash != null || savedTrailHash != null)
 		{
 			Achievement[] allAchievements = SocialServicesManager.Instance.GetAchievementsManager().GetAllAchievements();
 			foreach (Achievement achievement in allAchievements)
@@ -225,22 +225,22 @@ public class ProjectileCustomisationManager : MonoBehaviour
 				string achievementHashCode = achievement.GetAchievementHashCode();
 				// A reward matching the body key is never taken as the trail, so one reward cannot
 				// fill both slots.
-				if (achievementHashCode == @string)
+				if (achievementHashCode == savedBodyHash)
 				{
 					currentBodyAchievement = achievement;
 				}
-				else if (achievementHashCode == text)
+				else if (achievementHashCode == savedTrailHash)
 				{
 					currentTrailAchievement = achievement;
 				}
 			}
 		}
 		// A stored hash with no matching reward leaves the slot at null, meaning the default.
-		if (@string == null)
+		if (savedBodyHash == null)
 		{
 			currentBodyAchievement = null;
 		}
-		if (text == null)
+		if (savedTrailHash == null)
 		{
 			currentTrailAchievement = null;
 		}
