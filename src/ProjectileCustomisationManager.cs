@@ -36,14 +36,14 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	{
 		get
 		{
-			GameObject gameObject = null;
-			if ((bool)currentBodyAchievement)
+			GameObject body = null;
+			if (currentBodyAchievement)
 			{
-				gameObject = currentBodyAchievement.GetShipBody();
+				body = currentBodyAchievement.GetShipBody();
 			}
-			if ((bool)gameObject)
+			if (body)
 			{
-				return gameObject;
+				return body;
 			}
 			return defaultBody;
 		}
@@ -53,14 +53,14 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	{
 		get
 		{
-			GameObject gameObject = null;
-			if ((bool)currentTrailAchievement)
+			GameObject trail = null;
+			if (currentTrailAchievement)
 			{
-				gameObject = currentTrailAchievement.GetTrailMaterial();
+				trail = currentTrailAchievement.GetTrailMaterial();
 			}
-			if ((bool)gameObject)
+			if (trail)
 			{
-				return gameObject;
+				return trail;
 			}
 			return defaultTrail;
 		}
@@ -108,7 +108,7 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	/// </summary>
 	public void SetCurrentBody(Achievement a)
 	{
-		if ((bool)a && a.Unlocked && a.AchievementUnlockType == Achievement.UnlockType.ShipBody)
+		if (a && a.Unlocked && a.AchievementUnlockType == Achievement.UnlockType.ShipBody)
 		{
 			currentBodyAchievement = a;
 			SaveCurrentStyle();
@@ -129,7 +129,7 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	/// </summary>
 	public void SetCurrentTrail(Achievement a)
 	{
-		if ((bool)a && a.Unlocked && a.AchievementUnlockType == Achievement.UnlockType.TrailMaterial)
+		if (a && a.Unlocked && a.AchievementUnlockType == Achievement.UnlockType.TrailMaterial)
 		{
 			currentTrailAchievement = a;
 			SaveCurrentStyle();
@@ -192,7 +192,7 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	/// </summary>
 	private void SaveCurrentStyle()
 	{
-		if ((bool)currentBodyAchievement)
+		if (currentBodyAchievement)
 		{
 			PlayerPrefs.SetString(BODY_PREFS_KEY, currentBodyAchievement.GetAchievementHashCode());
 		}
@@ -200,7 +200,7 @@ public class ProjectileCustomisationManager : MonoBehaviour
 		{
 			PlayerPrefs.DeleteKey(BODY_PREFS_KEY);
 		}
-		if ((bool)currentTrailAchievement)
+		if (currentTrailAchievement)
 		{
 			PlayerPrefs.SetString(TAIL_PREFS_KEY, currentTrailAchievement.GetAchievementHashCode());
 		}
