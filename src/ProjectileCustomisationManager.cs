@@ -80,7 +80,7 @@ public class ProjectileCustomisationManager : MonoBehaviour
 		}
 		else
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			Debug.LogWarning("Another instance of ProjectileCustomisationManager already exists. This gameobject will be destroyed.");
 		}
 	}
@@ -98,7 +98,7 @@ public class ProjectileCustomisationManager : MonoBehaviour
 		if (Instance == this)
 		{
 			// Applies to the GameObject this component is on.
-			UnityEngine.Object.DontDestroyOnLoad(this);
+			DontDestroyOnLoad(this);
 		}
 	}
 
