@@ -103,7 +103,7 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Accepts only unlocked ShipMaterial rewards; null clears to default; any other reward is
+	/// Accepts only unlocked ShipBody rewards; null clears to default; any other reward is
 	/// ignored, yet OnStyleChanged still fires.
 	/// </summary>
 	public void SetCurrentBody(Achievement a)
