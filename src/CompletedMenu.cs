@@ -134,12 +134,12 @@ public class CompletedMenu : MonoBehaviour
 	private IEnumerator AnimatePlaceablesLeft(int placeablesLeft, Action onComplete = null)
 	{
 		float currentPlaceables = 0;
-		float rateOfIncementation = PLACEABLES_LEFT_BASE_INCREMENT;
+		float rateOfIncrementation = PLACEABLES_LEFT_BASE_INCREMENT;
 
 		while (currentPlaceables < placeablesLeft)
 		{
-			currentPlaceables = Mathf.MoveTowards(currentPlaceables, placeablesLeft, rateOfIncementation * Time.deltaTime);
-			rateOfIncementation += PLACEABLES_LEFT_INCREMENTATION_INCREMENT * Time.deltaTime;
+			currentPlaceables = Mathf.MoveTowards(currentPlaceables, placeablesLeft, rateOfIncrementation * Time.deltaTime);
+			rateOfIncrementation += PLACEABLES_LEFT_INCREMENTATION_INCREMENT * Time.deltaTime;
 			placeablesLeftText.text = Mathf.FloorToInt(currentPlaceables).ToString();
 			yield return null;
 		}
