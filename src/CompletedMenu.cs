@@ -189,9 +189,9 @@ public class CompletedMenu : MonoBehaviour
 		flightTimeText.text = "0";
 		placeablesLeftText.text = "0";
 
-		// The same 400 and 750 literals are used again for the part scores below, so change them
+		// The same 750 literal is used again for the placeables score below, so change them
 		// together.
-		flightTimeMultiplierText.text = string.Format("X {0:0.##}", 400f);
+		flightTimeMultiplierText.text = string.Format("X {0:0.##}", ScoreManager.FLIGHT_TIME_MULTIPLIER);
 		placeablesMultiplierText.text = string.Format("X {0:0.##}", 750f);
 
 		yield return new WaitForSeconds(DELAY_BEFORE_SCORES_ANIMATION);
@@ -200,7 +200,7 @@ public class CompletedMenu : MonoBehaviour
 		// then total and best appear 0.5 s later.
 		StartCoroutine(AnimateFlightTime(flightTime, () =>
 		{
-			flightTimeScoreText.text = string.Format("= {0:0.00}", flightTime * 400f);
+			flightTimeScoreText.text = string.Format("= {0:0.00}", flightTime * ScoreManager.FLIGHT_TIME_MULTIPLIER);
 			flightTimeScoreAnimator.SetBool("IsShown", true);
 
 			StartCoroutine(AnimatePlaceablesLeft(placeablesLeft, () =>
