@@ -80,7 +80,7 @@ public class CameraZoom : MonoBehaviour {
 	}
 	
 	// This function basically sets the target zoom to the size value. The return amount indicates by how much the zoom was modified
-	protected float SetZoom (float cameraSize, float speeedOfZoom) {
+	protected float SetZoom (float cameraSize, float speedOfZoom) {
 
 		//--the camera zoom is already at requested zoom amount, and no animation moves it away
 		if (cameraSize == CurrentZoom && !coroutineRunning) {
@@ -95,7 +95,7 @@ public class CameraZoom : MonoBehaviour {
 
 		//--if the zooming coroutine is not already running
 		if (!coroutineRunning) {
-			StartCoroutine(SmoothZoom (speeedOfZoom));
+			StartCoroutine(SmoothZoom (speedOfZoom));
 		}
 		return changeAmount;
 	}
