@@ -194,9 +194,9 @@ public class LevelLoader : MonoBehaviour {
         // one in place.
         UnloadLevel();
         
-        GameObject obj = Instantiate(prefab);
-        obj.transform.SetParent(levelContainer);
-        Level l = obj.GetComponent<Level>();
+        GameObject levelObj = Instantiate(prefab);
+        levelObj.transform.SetParent(levelContainer);
+        Level l = levelObj.GetComponent<Level>();
         if (l == null)
         {
             Debug.LogError("Level prefab found, but prefab lacks level script; will destroy.");
