@@ -41,9 +41,9 @@ public static class ScoreManager
 
         // Changing the number of used placeables replaces the whole attempt, which resets the
         // timing.
-        currentLevel.OnUsedPlaceablesCountChanged += delegate (Level obj)
+        currentLevel.OnUsedPlaceablesCountChanged += delegate (Level level)
         {
-            currentAttempt = new Attempt(obj);
+            currentAttempt = new Attempt(level);
         };
     }
 
