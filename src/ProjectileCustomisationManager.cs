@@ -36,14 +36,14 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	{
 		get
 		{
-			GameObject gameObject = null;
-			if ((bool)currentBodyAchievement)
+			GameObject body = null;
+			if (currentBodyAchievement)
 			{
-				gameObject = currentBodyAchievement.GetShipBody();
+				body = currentBodyAchievement.GetShipBody();
 			}
-			if ((bool)gameObject)
+			if (body)
 			{
-				return gameObject;
+				return body;
 			}
 			return defaultBody;
 		}
@@ -53,14 +53,14 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	{
 		get
 		{
-			GameObject gameObject = null;
-			if ((bool)currentTrailAchievement)
+			GameObject trail = null;
+			if (currentTrailAchievement)
 			{
-				gameObject = currentTrailAchievement.GetTrailMaterial();
+				trail = currentTrailAchievement.GetTrailMaterial();
 			}
-			if ((bool)gameObject)
+			if (trail)
 			{
-				return gameObject;
+				return trail;
 			}
 			return defaultTrail;
 		}
@@ -80,7 +80,7 @@ public class ProjectileCustomisationManager : MonoBehaviour
 		}
 		else
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			Debug.LogWarning("Another instance of ProjectileCustomisationManager already exists. This gameobject will be destroyed.");
 		}
 	}
@@ -98,17 +98,17 @@ public class ProjectileCustomisationManager : MonoBehaviour
 		if (Instance == this)
 		{
 			// Applies to the GameObject this component is on.
-			UnityEngine.Object.DontDestroyOnLoad(this);
+			DontDestroyOnLoad(this);
 		}
 	}
 
 	/// <summary>
-	/// Accepts only unlocked ShipMaterial rewards; null clears to default; any other reward is
+	/// Accepts only unlocked ShipBody rewards; null clears to default; any other reward is
 	/// ignored, yet OnStyleChanged still fires.
 	/// </summary>
 	public void SetCurrentBody(Achievement a)
 	{
-		if ((bool)a && a.Unlocked && a.AchievementUnlockType == Achievement.UnlockType.ShipBody)
+		if (a && a.Unlocked && a.AchievementUnlockType == Achievement.UnlockType.ShipBody)
 		{
 			currentBodyAchievement = a;
 			SaveCurrentStyle();
@@ -129,7 +129,7 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	/// </summary>
 	public void SetCurrentTrail(Achievement a)
 	{
-		if ((bool)a && a.Unlocked && a.AchievementUnlockType == Achievement.UnlockType.TrailMaterial)
+		if (a && a.Unlocked && a.AchievementUnlockType == Achievement.UnlockType.TrailMaterial)
 		{
 			currentTrailAchievement = a;
 			SaveCurrentStyle();
@@ -192,21 +192,21 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	/// </summary>
 	private void SaveCurrentStyle()
 	{
-		if ((bool)currentBodyAchievement)
+		if (currentBodyAchievement)
 		{
-			PlayerPrefs.SetString("ProjectileCustomisationManager.bodyprefskey", currentBodyAchievement.GetAchievementHashCode());
+			PlayerPrefs.SetString(BODY_PREFS_KEY, currentBodyAchievement.GetAchievementHashCode());
 		}
 		else
 		{
-			PlayerPrefs.DeleteKey("ProjectileCustomisationManager.bodyprefskey");
+			PlayerPrefs.DeleteKey(BODY_PREFS_KEY);
 		}
-		if ((bool)currentTrailAchievement)
+		if (currentTrailAchievement)
 		{
-			PlayerPrefs.SetString("ProjectileCustomisationManager.tailprefskey", currentTrailAchievement.GetAchievementHashCode());
+			PlayerPrefs.SetString(TAIL_PREFS_KEY, currentTrailAchievement.GetAchievementHashCode());
 		}
 		else
 		{
-			PlayerPrefs.DeleteKey("ProjectileCustomisationManager.tailprefskey");
+			PlayerPrefs.DeleteKey(TAIL_PREFS_KEY);
 		}
 	}
 
@@ -215,9 +215,9 @@ public class ProjectileCustomisationManager : MonoBehaviour
 	/// </summary>
 	private void LoadSavedStyleAsCurrent()
 	{
-		string @string = ((!PlayerPrefs.HasKey("ProjectileCustomisationManager.bodyprefskey")) ? null : PlayerPrefs.GetString("ProjectileCustomisationManager.bodyprefskey"));
-		string text = ((!PlayerPrefs.HasKey("ProjectileCustomisationManager.tailprefskey")) ? null : PlayerPrefs.GetString("ProjectileCustomisationManager.tailprefskey"));
-		if (@string != null || text != null)
+		string savedBodyHash = !PlayerPrefs.HasKey(BODY_PREFS_KEY) ? null : PlayerPrefs.GetString(BODY_PREFS_KEY);
+		string savedTrailHash = !PlayerPrefs.HasKey(TAIL_PREFS_KEY) ? null : PlayerPrefs.GetString(TAIL_PREFS_KEY);
+		if (savedBodyHash != null || savedTrailHash != null)
 		{
 			Achievement[] allAchievements = SocialServicesManager.Instance.GetAchievementsManager().GetAllAchievements();
 			foreach (Achievement achievement in allAchievements)
@@ -225,22 +225,22 @@ public class ProjectileCustomisationManager : MonoBehaviour
 				string achievementHashCode = achievement.GetAchievementHashCode();
 				// A reward matching the body key is never taken as the trail, so one reward cannot
 				// fill both slots.
-				if (achievementHashCode == @string)
+				if (achievementHashCode == savedBodyHash)
 				{
 					currentBodyAchievement = achievement;
 				}
-				else if (achievementHashCode == text)
+				else if (achievementHashCode == savedTrailHash)
 				{
 					currentTrailAchievement = achievement;
 				}
 			}
 		}
 		// A stored hash with no matching reward leaves the slot at null, meaning the default.
-		if (@string == null)
+		if (savedBodyHash == null)
 		{
 			currentBodyAchievement = null;
 		}
-		if (text == null)
+		if (savedTrailHash == null)
 		{
 			currentTrailAchievement = null;
 		}
