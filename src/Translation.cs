@@ -64,25 +64,25 @@ public class Translation : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 v = Vector3.zero;
+		Vector3 freeAxes = Vector3.zero;
 		if (x)
 		{
-			v.x = 1f;
+			freeAxes.x = 1f;
 		}
 		if (y)
 		{
-			v.y = 1f;
+			freeAxes.y = 1f;
 		}
 		if (z)
 		{
-			v.z = 1f;
+			freeAxes.z = 1f;
 		}
-		Vector3 v2 = base.transform.position;
-		v2.Scale(Vector3.one - v);
+		Vector3 fixedPosition = base.transform.position;
+		fixedPosition.Scale(Vector3.one - freeAxes);
 		for (int i = 0; i < waypoints.Length; i++)
 		{
-			waypoints[i].Scale(v);
-			waypoints[i] += v2;
+			waypoints[i].Scale(freeAxes);
+			waypoints[i] += fixedPosition;
 		}
 	}
 
@@ -141,9 +141,9 @@ public class Translation : MonoBehaviour
 			break;
 		case WaypointTraversal.BackAndForth:
 		{
-			int num = waypointIndex + indexIncrement;
+			int nextIndex = waypointIndex + indexIncrement;
 			// Reverses direction at either end, so with 3 waypoints the order is 0,1,2,1,0,1.
-			if (num >= waypoints.Length || num < 0)
+			if (nextIndex >= waypoints.Length || nextIndex < 0)
 			{
 				indexIncrement *= -1;
 			}
@@ -152,15 +152,15 @@ public class Translation : MonoBehaviour
 		}
 		case WaypointTraversal.Random:
 		{
-			int num2;
+			int randomIndex;
 			// Never picks the current waypoint again, so at least two waypoints are needed or this
 			// loop never ends.
 			do
 			{
-				num2 = Random.Range(0, waypoints.Length);
+				randomIndex = Random.Range(0, waypoints.Length);
 			}
-			while (num2 == waypointIndex);
-			waypointIndex = num2;
+			while (randomIndex == waypointIndex);
+			waypointIndex = randomIndex;
 			break;
 		}
 		}
