@@ -23,7 +23,7 @@ public class Flag : MonoBehaviour {
 	protected SpriteRenderer planet;
 	#endregion
 
-	private GameObject triggerdBy;
+	private GameObject triggeredBy;
 
 	#region Events
 
@@ -103,7 +103,7 @@ public class Flag : MonoBehaviour {
 		}
 		
 		IsActive = true;
-		triggerdBy = projectileObject;
+		triggeredBy = projectileObject;
 		if (OnFlagTriggered != null) {
 			OnFlagTriggered(projectileObject);
 		}
@@ -118,7 +118,7 @@ public class Flag : MonoBehaviour {
 
 	public void Reset() {
 		IsActive = false;
-		triggerdBy = null;
+		triggeredBy = null;
 		if (forceField) {
 			forceField.SetActive(false);
 		}
@@ -136,6 +136,6 @@ public class Flag : MonoBehaviour {
 
 	public GameObject TriggeredBy() {
 		// Returns null while inactive even if a projectile is still stored.
-		return IsActive ? triggerdBy : null;
+		return IsActive ? triggeredBy : null;
 	}
 }
