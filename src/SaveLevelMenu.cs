@@ -115,7 +115,7 @@ public class SaveLevelMenu : MonoBehaviour {
 		currentLevel.name = newName;
 	}
 
-	private void SetCurrenLevelOrdinal(string ordinalString) {
+	private void SetCurrentLevelOrdinal(string ordinalString) {
 		int ordinal;
 		// Text that is not an integer is ignored, and the old ordinal is kept without any message.
 		if (int.TryParse (ordinalString, out ordinal)) {
@@ -158,7 +158,7 @@ public class SaveLevelMenu : MonoBehaviour {
 		// Init level ordinal
 		levelOrdinalInput.text = level.levelOrdinal.ToString();
 		levelOrdinalInput.onEndEdit.RemoveAllListeners ();
-		levelOrdinalInput.onEndEdit.AddListener (this.SetCurrenLevelOrdinal);
+		levelOrdinalInput.onEndEdit.AddListener (this.SetCurrentLevelOrdinal);
 
 		// Init star scores
 		oneStarScore.onEndEdit.RemoveAllListeners ();
