@@ -104,12 +104,12 @@ public class SocialServicesManager : MonoBehaviour
 		IsAuthenticated = Social.localUser.authenticated;
 		if (!IsAuthenticated)
 		{
-			Social.Active.localUser.Authenticate(delegate(bool succeess)
+			Social.Active.localUser.Authenticate(delegate(bool success)
 			{
-				IsAuthenticated = succeess;
+				IsAuthenticated = success;
 				if (onSuccess != null)
 				{
-					onSuccess(succeess);
+					onSuccess(success);
 				}
 			});
 		}
