@@ -26,9 +26,9 @@ public class HorizontalScrollLevelsPanel : MonoBehaviour
 
 		int panelsCount = GetPanelsCount(levelsInGroup);
 
-		for (int levelIndex = 0; levelIndex < panelsCount; levelIndex++)
+		for (int panelIndex = 0; panelIndex < panelsCount; panelIndex++)
 		{
-			NewLevelPanel levelPanel = GetPanel(levelIndex, levelsInGroup);
+			NewLevelPanel levelPanel = GetPanel(panelIndex, levelsInGroup);
 			levelPanel.Show(); panels.Add(levelPanel);
 			scrollRect.horizontalNormalizedPosition = 0;
 		}
@@ -84,9 +84,9 @@ public class HorizontalScrollLevelsPanel : MonoBehaviour
 
 		int panelsCount = GetPanelsCount(levelsInGroup);
 
-		for (int levelIndex = 0; levelIndex < panelsCount; levelIndex++)
+		for (int panelIndex = 0; panelIndex < panelsCount; panelIndex++)
 		{
-			panels.Add(GetPanel(levelIndex, levelsInGroup));
+			panels.Add(GetPanel(panelIndex, levelsInGroup));
 		}
 
 		yield return null;
