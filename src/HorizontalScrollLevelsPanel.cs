@@ -114,8 +114,8 @@ public class HorizontalScrollLevelsPanel : MonoBehaviour
 
 		// Page k holds levels 9k to 9k+8, and the last page is cut short. With 20 levels, page 2
 		// holds indices 18 and 19, and its numbering starts at 19.
-		int startLevelIndex = (panelIndex) * 9;
-		int endLevelIndex = startLevelIndex + 9 - 1;
+		int startLevelIndex = (panelIndex) * NewLevelPanel.LEVEL_BUTTONS_PER_PANEL;
+		int endLevelIndex = startLevelIndex + NewLevelPanel.LEVEL_BUTTONS_PER_PANEL - 1;
 		endLevelIndex = Mathf.Min(endLevelIndex, allLevels.Length - 1);
 
 		Level[] levelsForPanel = new Level[endLevelIndex - startLevelIndex + 1];
@@ -125,7 +125,7 @@ public class HorizontalScrollLevelsPanel : MonoBehaviour
 			levelsForPanel[panelLevelIndex] = allLevels[panelLevelIndex + startLevelIndex];
 		}
 
-		recentPanel.Initialise(levelsForPanel, panelIndex * 9 + 1);
+		recentPanel.Initialise(levelsForPanel, panelIndex * NewLevelPanel.LEVEL_BUTTONS_PER_PANEL + 1);
 		recentPanel.isUsed = true;
 
 		// A level chosen on any page is forwarded, then the whole group panel hides.
@@ -153,7 +153,7 @@ public class HorizontalScrollLevelsPanel : MonoBehaviour
 	public int GetPanelsCount(Level[] levels)
 	{
 		// Rounds length/9 up. For example, 18 gives 2, 19 gives 3, and 0 gives 0.
-		return (levels.Length / 9) + (levels.Length % 9 == 0 ? 0 : 1);
+		return (levels.Length / NewLevelPanel.LEVEL_BUTTONS_PER_PANEL) + (levels.Length % NewLevelPanel.LEVEL_BUTTONS_PER_PANEL == 0 ? 0 : 1);
 	}
 
 	public void Show(bool instant = false)
