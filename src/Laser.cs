@@ -82,7 +82,7 @@ public class Laser : Receiver, Level.ResettableOnProjectileDeath {
         
         Vector3 pos = transform.position;
         
-        Vector3 direction = (Vector3)GetForwardVector();
+        Vector3 direction = GetForwardVector();
         // Inner points are jittered by up to noise on each axis; the last point sits exactly on
         // the hit.
         for (int i = 1; i < length; i++) {
@@ -100,7 +100,7 @@ public class Laser : Receiver, Level.ResettableOnProjectileDeath {
 
     private Vector2 GetForwardVector() {
         Vector3 direction = transform.rotation * (invertBeam ? Vector3.down : Vector3.up);
-        return (Vector2)direction;
+        return direction;
     }
     
     void UpdateLength() {
