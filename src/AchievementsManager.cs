@@ -36,8 +36,8 @@ public abstract class AchievementsManager : MonoBehaviour
     public Achievement[] GetAchievementsForLevel(string levelName)
     {
         // Load the level prefab
-        string levelChallengesName = LevelLoader.GetPrefabResourcePath(levelName);
-        Level l = Resources.Load<Level>(levelChallengesName);
+        string levelPath = LevelLoader.GetPrefabResourcePath(levelName);
+        Level l = Resources.Load<Level>(levelPath);
         // Assumes the level prefab exists; a missing resource makes l null and this line throws.
         Achievement[] a = l.GetLevelAchievements();
 
