@@ -172,8 +172,7 @@ public class SupportUsPrompt : MonoBehaviour {
 	/// This is static so it can be called without a prompt instance. It always logs GameStore.
 	/// </summary>
 	public static void OpenAttraktPage() {
-		string link = ANDROID_STORE_LINK;
-		Application.OpenURL (link);
+		Application.OpenURL (ANDROID_STORE_LINK);
 		// Analytics
 		AnalyticsManager.LogSupportUsDialog ("GameStore");
 	}
