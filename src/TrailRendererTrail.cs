@@ -30,19 +30,19 @@ public class TrailRendererTrail : MonoBehaviour, ITrail
 
 	void ITrail.SetTrailHidden(bool isHidden)
 	{
-		float num = defaultZ;
+		float z = defaultZ;
 		if (isHidden)
 		{
-			num += 5f;
+			z += TRAIL_HIDING_OFFSET;
 		}
 		Vector3 position = trailRendererRef.transform.position;
-		position.z = num;
+		position.z = z;
 		trailRendererRef.transform.position = position;
 	}
 
 	GameObject ITrail.GetGameObject()
 	{
-		return base.gameObject;
+		return gameObject;
 	}
 
 	/// <summary>
@@ -62,7 +62,7 @@ public class TrailRendererTrail : MonoBehaviour, ITrail
 		DetachTrailFromProjectile();
 		// Taken after detaching, which keeps the world position, so this is the z the trail
 		// started at.
-		defaultZ = base.transform.position.z;
+		defaultZ = transform.position.z;
 	}
 
 	/// <summary>
@@ -71,14 +71,14 @@ public class TrailRendererTrail : MonoBehaviour, ITrail
 	/// </summary>
 	private void DetachTrailFromProjectile()
 	{
-		Transform transform = base.transform.parent;
-		while (transform != null && (transform.tag != "Level"))
+		Transform ancestor = transform.parent;
+		while (ancestor != null && (ancestor.tag != "Level"))
 		{
-			transform = transform.parent;
+			ancestor = ancestor.parent;
 		}
-		if (transform != null)
+		if (ancestor != null)
 		{
-			trailRendererRef.transform.SetParent(transform);
+			trailRendererRef.transform.SetParent(ancestor);
 		}
 	}
 }
