@@ -27,7 +27,7 @@ public class Trigger : MonoBehaviour, Sender
 		{
 			Message message = default(Message);
 			message.tag = triggerTag;
-			message.message = "trigger_entered";
+			message.message = TRIGGER_ENTERED;
 			NotificationSystem.PostMessage(message);
 		}
 	}

@@ -34,11 +34,11 @@ public class TriggerForPlaceables : MonoBehaviour, Sender
 	/// </summary>
 	public static GameObject ChildOfAPlaceable(GameObject gameObject)
 	{
-		for (Transform transform = gameObject.transform; transform != null; transform = transform.parent)
+		for (Transform current = gameObject.transform; current != null; current = current.parent)
 		{
-			if (transform.tag == "Placeable")
+			if (current.tag == "Placeable")
 			{
-				return transform.gameObject;
+				return current.gameObject;
 			}
 		}
 		return null;
@@ -48,14 +48,14 @@ public class TriggerForPlaceables : MonoBehaviour, Sender
 	{
 		Message message = default(Message);
 		message.tag = triggerTag;
-		message.message = "trigger_entered";
+		message.message = TRIGGER_ENTERED;
 		NotificationSystem.PostMessage(message);
 	}
 
 	private void OnTriggerEnter2D(Collider2D other)
 	{
-		GameObject gameObject = ChildOfAPlaceable(other.gameObject);
-		if (!(gameObject))
+		GameObject placeable = ChildOfAPlaceable(other.gameObject);
+		if (!placeable)
 		{
 			return;
 		}
@@ -69,11 +69,10 @@ public class TriggerForPlaceables : MonoBehaviour, Sender
 		{
 			return;
 		}
-		GameObject[] array = detectOnlyFromThisList;
-		foreach (GameObject gameObject2 in array)
+		foreach (GameObject listed in detectOnlyFromThisList)
 		{
 			// The listed object must be the Placeable root itself, not one of its children.
-			if (gameObject2 == gameObject)
+			if (listed == placeable)
 			{
 				SendTriggerEntered();
 				break;
