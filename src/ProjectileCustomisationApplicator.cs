@@ -22,7 +22,7 @@ public class ProjectileCustomisationApplicator : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if ((bool)ProjectileCustomisationManager.Instance)
+		if (ProjectileCustomisationManager.Instance)
 		{
 			ProjectileCustomisationManager.Instance.OnStyleChanged -= UpdateProjectileStyle;
 		}
@@ -32,32 +32,29 @@ public class ProjectileCustomisationApplicator : MonoBehaviour
 	{
 		// Destroy is deferred to the frame's end, so old and new children briefly coexist under
 		// the projectile.
-		if ((bool)this.currentBody)
+		if (this.currentBody)
 		{
-			UnityEngine.Object.Destroy(this.currentBody);
+			Destroy(this.currentBody);
 		}
-		if ((bool)this.currentTrail)
+		if (this.currentTrail)
 		{
-			UnityEngine.Object.Destroy(this.currentTrail);
+			Destroy(this.currentTrail);
 		}
-		ProjectileCustomisationManager instance = ProjectileCustomisationManager.Instance;
-		GameObject currentBody = instance.CurrentBody;
-		GameObject currentTrail = instance.CurrentTrail;
-		this.currentBody = UnityEngine.Object.Instantiate(currentBody);
+		ProjectileCustomisationManager manager = ProjectileCustomisationManager.Instance;
+		this.currentBody = Instantiate(manager.CurrentBody);
 		this.currentBody.transform.SetParent(projectile.transform);
 		// Local transform is reset so the prefab sits at the projectile's origin with its own
 		// scale.
 		this.currentBody.transform.localPosition = Vector3.zero;
 		this.currentBody.transform.localRotation = Quaternion.identity;
 		this.currentBody.transform.localScale = Vector3.one;
-		this.currentTrail = UnityEngine.Object.Instantiate(currentTrail);
+		this.currentTrail = Instantiate(manager.CurrentTrail);
 		this.currentTrail.transform.SetParent(projectile.transform);
 		this.currentTrail.transform.localPosition = Vector3.zero;
 		this.currentTrail.transform.localRotation = Quaternion.identity;
 		this.currentTrail.transform.localScale = Vector3.one;
 		projectile.bodyTransform = this.currentBody.transform;
 		// The trail prefab must carry an ITrail component, or the projectile gets a null trail.
-		ITrail component = this.currentTrail.GetComponent<ITrail>();
-		projectile.trail = component;
+		projectile.trail = this.currentTrail.GetComponent<ITrail>();
 	}
 }
