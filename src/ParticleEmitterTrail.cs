@@ -28,15 +28,14 @@ public class ParticleEmitterTrail : MonoBehaviour, ITrail
 
 	GameObject ITrail.GetGameObject()
 	{
-		return base.gameObject;
+		return gameObject;
 	}
 
 	void ITrail.OverrideSortingLayer(int newOrder)
 	{
 		// Reads the renderer from the referenced particle system, which may sit on a different
 		// object.
-		ParticleSystemRenderer component = particleSystemRef.GetComponent<ParticleSystemRenderer>();
-		component.sortingOrder = newOrder;
+		particleSystemRef.GetComponent<ParticleSystemRenderer>().sortingOrder = newOrder;
 	}
 
 	void ITrail.ClearTrail()
