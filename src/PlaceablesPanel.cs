@@ -81,7 +81,7 @@ public class PlaceablesPanel : MonoBehaviour
         if (!container)
             return;
         //Generate preview
-        Image previewClone = Instantiate(previewPrefab) as Image;
+        Image previewClone = Instantiate(previewPrefab);
         previewClone.transform.SetParent(container, false);
         // Each new preview is offset by the number of previews already in the container (the new
         // one is counted in childCount), so stacked previews stay partly visible.

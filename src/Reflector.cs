@@ -4,7 +4,7 @@ public class Reflector : Placeable
 {
 	private void OnTriggerEnter2D(Collider2D col)
 	{
-		Vector2 difference = (Vector2) (col.transform.position - transform.position);
+		Vector2 difference = col.transform.position - transform.position;
 		// Picks the dominant axis of the offset as the face normal; at an exact diagonal both
 		// parts are zero and the velocity is unchanged.
 		Vector2 normal = new Vector2(
