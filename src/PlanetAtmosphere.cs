@@ -7,7 +7,7 @@ public class PlanetAtmosphere : MonoBehaviour
 	/// <summary>
 	/// Compared against the squared speed, so drag stops once the speed drops to about 0.45.
 	/// </summary>
-	private const float MIN_VELOCITY_SQR_MAGNITUDDE = 0.2f;
+	private const float MIN_VELOCITY_SQR_MAGNITUDE = 0.2f;
 	private const float ACCELERATION_TOWARDS_PLANET = 0.05f;
 	private const float ATMOSPHERIC_DECELERATION = 8.0f;
     
@@ -67,7 +67,7 @@ public class PlanetAtmosphere : MonoBehaviour
 	*/
 	private void LandProjectile(Rigidbody2D p, float deltaTime)
 	{
-		Vector2 directionToPlanet = (Vector2) (transform.position - p.transform.position);
+		Vector2 directionToPlanet = transform.position - p.transform.position;
 		directionToPlanet = directionToPlanet.normalized;
 		// A fixed velocity change of 0.05 per physics step toward the centre, whatever the
 		// distance.
@@ -82,7 +82,7 @@ public class PlanetAtmosphere : MonoBehaviour
 		 * The drag force is velocity[vector] * ATMOSPHERIC_DECELERATION.
 		 * 
 		 */
-		if (p.velocity.sqrMagnitude > MIN_VELOCITY_SQR_MAGNITUDDE)
+		if (p.velocity.sqrMagnitude > MIN_VELOCITY_SQR_MAGNITUDE)
 		{
 			// With a fixed step of 0.02 this removes 8 * 0.02 = 16% of the velocity each step.
 			Vector2 drag = p.velocity * (ATMOSPHERIC_DECELERATION * deltaTime);
