@@ -47,8 +47,7 @@ public class Placeable : MonoBehaviour, IComparable<Placeable>
 	/// </summary>
 	public virtual void SetPositionAndVisibility(Vector2 position, bool enabledState)
 	{
-		Vector3 pos = position;
-		transform.position = pos;
+		transform.position = position;
 
 		SetEnabled(enabledState);
 		if (enabledState && OnPositionChanged != null) OnPositionChanged();
@@ -70,9 +69,7 @@ public class Placeable : MonoBehaviour, IComparable<Placeable>
 
 	public Vector2 GetPosition()
 	{
-		Vector2 pos = transform.position;
-
-		return pos;
+		return transform.position;
 	}
 
 	public PlaceableOverlap GetOverlapScript() { return overlapScript; }
