@@ -95,13 +95,13 @@ public class AdsManager : MonoBehaviour {
 
 
 	// Show rewarded ad and award extra time.
-	public static void ShowRewardedAd(Action<bool> OnRewardedAdSuccess, bool rewardeAdFreeTime = true) {
+	public static void ShowRewardedAd(Action<bool> OnRewardedAdSuccess, bool rewardAdFreeTime = true) {
 		if (Instance) {
 			// Resets the timer before the ad plays. If no ad can be shown, the callback never
 			// fires but the timer is still reset.
 			ResetLastAdTime ();
 			Instance.unityAds.ShowRewardedAd ((bool success) => {
-				HandleRewardedAdResult(success, OnRewardedAdSuccess, rewardeAdFreeTime);
+				HandleRewardedAdResult(success, OnRewardedAdSuccess, rewardAdFreeTime);
 			});
 		}
 	}
