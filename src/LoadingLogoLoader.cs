@@ -10,11 +10,11 @@ public class LoadingLogoLoader : MonoBehaviour
 	/// </summary>
 	private void UpdateLogo()
 	{
-		Achievement bodyPreview = ProjectileCustomisationManager.Instance.GetCurrentBodyAchievement();
+		Achievement bodyAchievement = ProjectileCustomisationManager.Instance.GetCurrentBodyAchievement();
 
-		if(bodyPreview)
+		if(bodyAchievement)
 		{
-			loadingLogoReference.sprite = bodyPreview.GetUIPreview();
+			loadingLogoReference.sprite = bodyAchievement.GetUIPreview();
 		}
 		else
 		{
