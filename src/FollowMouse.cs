@@ -12,12 +12,12 @@ public class FollowMouse : MonoBehaviour {
 	void Update () {
 		
 		//--get the mouse position
-		var screenPosWithZDistance = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		var mouseWorldPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		
 		//--preserver the Z coordinate
-		screenPosWithZDistance.z = transform.position.z;
+		mouseWorldPosition.z = transform.position.z;
 		
 		//--move the object to where the mouse is
-		transform.position = screenPosWithZDistance;
+		transform.position = mouseWorldPosition;
 	}
 }
