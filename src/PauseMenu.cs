@@ -21,7 +21,7 @@ public class PauseMenu : MonoBehaviour
 		if(Instance == null)
 		{
 			Instance = this;
-			loader = GameObject.FindObjectOfType<LevelLoader>();;
+			loader = GameObject.FindObjectOfType<LevelLoader>();
 		}
 
 		IsShown = false;
