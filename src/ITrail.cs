@@ -14,7 +14,7 @@ public interface ITrail
 
     GameObject GetGameObject();
 
-    void OverrideSortingLayer(int newOrder);
+    void OverrideSortingOrder(int newOrder);
 
     void ClearTrail();
 }

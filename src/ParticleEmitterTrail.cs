@@ -31,7 +31,7 @@ public class ParticleEmitterTrail : MonoBehaviour, ITrail
 		return gameObject;
 	}
 
-	void ITrail.OverrideSortingLayer(int newOrder)
+	void ITrail.OverrideSortingOrder(int newOrder)
 	{
 		// Reads the renderer from the referenced particle system, which may sit on a different
 		// object.

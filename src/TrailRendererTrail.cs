@@ -48,7 +48,7 @@ public class TrailRendererTrail : MonoBehaviour, ITrail
 	/// <summary>
 	/// Sorting order does not apply to this trail.
 	/// </summary>
-	void ITrail.OverrideSortingLayer(int newOrder)
+	void ITrail.OverrideSortingOrder(int newOrder)
 	{
 	}
 
