@@ -15,7 +15,7 @@ public class PlaceablesPanel : MonoBehaviour
     [SerializeField]
     private RectTransform bigAttractorsContainer, smallAttractorsContainer, teleportsContainer, repulsorsContainer, duplicatorsContainer;
     /// <summary>
-    /// Not referenced in the code shown here.
+    /// Not referenced.
     /// </summary>
     private static Dictionary<string, int> me;
     public void Clear()
