@@ -72,7 +72,7 @@ public class TrailRendererTrail : MonoBehaviour, ITrail
 	private void DetachTrailFromProjectile()
 	{
 		Transform ancestor = transform.parent;
-		while (ancestor != null && (ancestor.tag != "Level"))
+		while (ancestor != null && ancestor.tag != "Level")
 		{
 			ancestor = ancestor.parent;
 		}
