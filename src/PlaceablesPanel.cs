@@ -15,7 +15,7 @@ public class PlaceablesPanel : MonoBehaviour
     [SerializeField]
     private RectTransform bigAttractorsContainer, smallAttractorsContainer, teleportsContainer, repulsorsContainer, duplicatorsContainer;
     /// <summary>
-    /// Not referenced in the code shown here.
+    /// Not referenced.
     /// </summary>
     private static Dictionary<string, int> me;
     public void Clear()
@@ -81,7 +81,7 @@ public class PlaceablesPanel : MonoBehaviour
         if (!container)
             return;
         //Generate preview
-        Image previewClone = Instantiate(previewPrefab) as Image;
+        Image previewClone = Instantiate(previewPrefab);
         previewClone.transform.SetParent(container, false);
         // Each new preview is offset by the number of previews already in the container (the new
         // one is counted in childCount), so stacked previews stay partly visible.
