@@ -322,7 +322,7 @@ public class GameController : MonoBehaviour {
 
         int placeablesLeft;
         float flightTime;
-        ScoreManager.GetFinishedAttemtStatistics(out placeablesLeft, out flightTime);
+        ScoreManager.GetFinishedAttemptStatistics(out placeablesLeft, out flightTime);
 
         // Process the acievements, achieve what's achievable
         AchievementsManager manager = SocialServicesManager.Instance.GetAchievementsManager();

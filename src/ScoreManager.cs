@@ -109,7 +109,7 @@ public static class ScoreManager
         return GetScoreForAttempt(currentAttempt.PlaceablesTotal, currentAttempt.PlaceablesUsed, currentAttempt.FlightTime);
     }
 
-    public static void GetFinishedAttemtStatistics(out int placeablesLeft, out float flightTime)
+    public static void GetFinishedAttemptStatistics(out int placeablesLeft, out float flightTime)
     {
         placeablesLeft = currentAttempt.PlaceablesTotal - currentAttempt.PlaceablesUsed;
         flightTime = currentAttempt.FlightTime;

@@ -77,7 +77,7 @@ public class RulesTests : EngineTest
         ScoreManager.ProjectileLaunched();
         EngineHost.RunSeconds(2.5f);
         ScoreManager.ProjectilesLanded();
-        ScoreManager.GetFinishedAttemtStatistics(out int left, out float flight);
+        ScoreManager.GetFinishedAttemptStatistics(out int left, out float flight);
         Assert.Equal(2, left);
         Assert.InRange(flight, 2.45f, 2.55f);
         Assert.Equal(3 * 750f - 750f + 400f * flight, ScoreManager.GetFinishedAttemptScore(), 1);
