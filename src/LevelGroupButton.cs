@@ -6,7 +6,7 @@ public class LevelGroupButton : MonoBehaviour
 	[SerializeField] private Button button;
 	[SerializeField] private Text lockedText;
 
-	public bool interactible
+	public bool interactable
 	{
 		get
 		{
@@ -17,9 +17,9 @@ public class LevelGroupButton : MonoBehaviour
 	/// <summary>
 	/// A locked group cannot be pressed and shows its locked text.
 	/// </summary>
-	public void SetButtonInteractible(bool interactible)
+	public void SetButtonInteractable(bool interactable)
 	{
-		button.interactable = interactible;
-		lockedText.gameObject.SetActive(!interactible);
+		button.interactable = interactable;
+		lockedText.gameObject.SetActive(!interactable);
 	}
 }

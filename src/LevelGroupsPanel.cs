@@ -152,9 +152,9 @@ public class LevelGroupsPanel : MonoBehaviour
 
 		// Group buttons follow GroupUnlocked, which is checked separately from the completion
 		// checks used to block levels inside a group.
-		group1Button.SetButtonInteractible(LevelsManager.Instance.GroupUnlocked(LevelsManager.LevelGroup.Group1));
-		group2Button.SetButtonInteractible(LevelsManager.Instance.GroupUnlocked(LevelsManager.LevelGroup.Group2));
-		group3Button.SetButtonInteractible(LevelsManager.Instance.GroupUnlocked(LevelsManager.LevelGroup.Group3));
+		group1Button.SetButtonInteractable(LevelsManager.Instance.GroupUnlocked(LevelsManager.LevelGroup.Group1));
+		group2Button.SetButtonInteractable(LevelsManager.Instance.GroupUnlocked(LevelsManager.LevelGroup.Group2));
+		group3Button.SetButtonInteractable(LevelsManager.Instance.GroupUnlocked(LevelsManager.LevelGroup.Group3));
 
 		scrollRect.horizontalNormalizedPosition = 0;
 		levelsMenuAnimator.SetBool("InstantTransitions", instant);

@@ -126,12 +126,12 @@ public class NewLevelButton : MonoBehaviour
         return buttonComponent;
     }
 
-    public void SetButtonInteractible(bool interactible)
+    public void SetButtonInteractable(bool interactable)
     {
-        buttonComponent.interactable = interactible;
+        buttonComponent.interactable = interactable;
         if(textOutline)
         {
-            textOutline.enabled = interactible;
+            textOutline.enabled = interactable;
         }
     }
 
@@ -140,7 +140,7 @@ public class NewLevelButton : MonoBehaviour
     /// </summary>
     public void SetLevelBlocked(bool levelBlocked, string lockedText)
     {
-        SetButtonInteractible(!levelBlocked && !fullVersionBanner.activeSelf);
+        SetButtonInteractable(!levelBlocked && !fullVersionBanner.activeSelf);
         lockedBanner.text = lockedText;
         lockedBanner.gameObject.SetActive(levelBlocked);
         if (levelBlocked)
@@ -157,7 +157,7 @@ public class NewLevelButton : MonoBehaviour
         {
             SetLevelBlocked(false, lockedBanner.text);
         }
-        SetButtonInteractible(levelAvailable);
+        SetButtonInteractable(levelAvailable);
         fullVersionBanner.SetActive(!levelAvailable);
     }
 }
