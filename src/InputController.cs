@@ -11,7 +11,7 @@ public class InputController : MonoBehaviour
 {
     public const float GRID_SIZE = 0.2f;
     /// <summary>
-    /// Not referenced in the code shown here.
+    /// Not referenced.
     /// </summary>
     private const float VERT_DRAG_RATIO_TO_DISABLE = 0.034f; //This approximates the width of the dragging HUD element
     private const float MAX_SQR_DIST_TO_UNSPAWN = 0.36f; //Magically calculated.
