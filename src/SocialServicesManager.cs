@@ -141,17 +141,17 @@ public class SocialServicesManager : MonoBehaviour
 		{
 			FB.Init(delegate
 			{
-				FB.FeedShare(string.Empty, FEED_SHARE_LINK, "Attrakt", "Attrakt", string.Empty, FEED_SHARE_PICTURE, string.Empty);
+				FB.FeedShare(string.Empty, FEED_SHARE_LINK, LINK_NAME, LINK_CAPTION, LINK_DESCRIPTION, FEED_SHARE_PICTURE, MEDIA_SOURCE);
 			});
 		}
 		else
 		{
-			FB.FeedShare(string.Empty, FEED_SHARE_LINK, "Attrakt", "Attrakt", string.Empty, FEED_SHARE_PICTURE, string.Empty);
+			FB.FeedShare(string.Empty, FEED_SHARE_LINK, LINK_NAME, LINK_CAPTION, LINK_DESCRIPTION, FEED_SHARE_PICTURE, MEDIA_SOURCE);
 		}
 	}
 
 	public void ShareOnTwitter()
 	{
-		Application.OpenURL("http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(string.Empty) + "&lang=" + WWW.EscapeURL("en"));
+		Application.OpenURL(TWITTER_ADDRESS + "?text=" + WWW.EscapeURL(DEFAULT_TEXT) + "&lang=" + WWW.EscapeURL(TWEET_LANGUAGE));
 	}
 }
